@@ -1,0 +1,14 @@
+using SimpleSQL;
+
+/// <summary>
+/// Save-table row keyed by ID; IHave defaults to 0.
+/// </summary>
+public class CardFoodData
+{
+	[PrimaryKey]
+	public int ID{ get; set; }
+	
+	[NotNull]
+	[Default(0)]
+	public int IHave{ get; set; }
+}
