@@ -1,0 +1,328 @@
+// Stand-in for the Unity engine's services: PlayerPrefs (a text file under persistentDataPath),
+// Resources (reads the Resources/ folder; art comes back as blank placeholders), Application, Debug
+// (standard error), Input (touches the start delivers), SceneManager (rebuilds through the start),
+// Social (no user signed in), Analytics (events to standard error) and the Android Java bridge (the
+// phone: a notification it is given is written to standard error, other calls answer as an empty
+// device would).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
+		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian,
+		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian,
+		SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
+		ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+	}
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android = 11 }
+
+	public static class Application
+	{
+		/// <summary>The save folder; the start sets it from its command line.</summary>
+		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-save");
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isPlaying { get { return true; } }
+		public static void Quit() { EngineLoop.Broadcast("OnApplicationQuit"); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogException(Exception e) { EngineLoop.LogException(e); }
+	}
+
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values;
+		static string loadedFrom;
+
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values != null && loadedFrom == FilePath) return values;
+				values = new Dictionary<string, string>();
+				loadedFrom = FilePath;
+				if (File.Exists(FilePath))
+					foreach (var line in File.ReadAllLines(FilePath))
+					{
+						int tab = line.IndexOf('\t');
+						if (tab > 0) values[line.Substring(0, tab)] = line.Substring(tab + 1);
+					}
+				return values;
+			}
+		}
+
+		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
+		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
+		public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
+		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
+		public static void SetString(string key, string value) { Values[key] = value; }
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { Values.Remove(key); }
+		public static void DeleteAll() { Values.Clear(); }
+
+		public static void Save()
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			var sb = new StringBuilder();
+			foreach (var kv in Values) sb.Append(kv.Key).Append('\t').Append(kv.Value).Append('\n');
+			File.WriteAllText(FilePath, sb.ToString());
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		public byte[] bytes { get; internal set; }
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+	}
+
+	public static class Resources
+	{
+		/// <summary>The Resources folder; found upward from the working folder unless set.</summary>
+		public static string root;
+
+		static string Root
+		{
+			get
+			{
+				if (root != null) return root;
+				foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+					for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+						if (Directory.Exists(Path.Combine(d.FullName, "Resources", "Xml"))) return root = Path.Combine(d.FullName, "Resources");
+				return root = "Resources";
+			}
+		}
+
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static Object Load(string path, Type type)
+		{
+			if (typeof(TextAsset).IsAssignableFrom(type) || type == typeof(Object))
+			{
+				foreach (var ext in new[] { ".xml", ".txt", ".bytes", ".json", ".csv" })
+				{
+					string file = Path.Combine(Root, path + ext);
+					if (File.Exists(file)) return new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
+				}
+				if (type == typeof(TextAsset)) return null;
+			}
+			// Art, sound and animation are not shipped: a blank placeholder answers for them.
+			if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(Path.GetFileName(path)) { isAsset = true, isBlank = true };
+			var placeholder = (Object)Activator.CreateInstance(type);
+			placeholder.name = Path.GetFileName(path);
+			return placeholder;
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+		public static void UnloadUnusedAssets() { }
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public TouchPhase phase;
+		public int tapCount;
+	}
+
+	public static class Input
+	{
+		static readonly List<Touch> touches = new List<Touch>();
+		static readonly List<Touch> pending = new List<Touch>();
+		static int touchFrame = -1;
+
+		public static Vector3 mousePosition;
+		public static bool multiTouchEnabled = true;
+
+		/// <summary>Delivers a touch at a screen position in the next frame (the start's `tap`).</summary>
+		public static void Press(Vector2 position)
+		{
+			pending.Add(new Touch { fingerId = pending.Count, position = position, phase = TouchPhase.Began, tapCount = 1 });
+			mousePosition = position;
+		}
+
+		static List<Touch> Current
+		{
+			get
+			{
+				if (touchFrame != Time.frameCount)
+				{
+					touchFrame = Time.frameCount;
+					touches.Clear();
+					touches.AddRange(pending);
+					pending.Clear();
+				}
+				return touches;
+			}
+		}
+
+		public static int touchCount { get { return Current.Count; } }
+		public static Touch GetTouch(int index) { return Current[index]; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Current.Count > 0; }
+		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+	}
+
+	public enum KeyCode { Escape = 27 }
+
+	public static class Social
+	{
+		public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
+		public static void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
+		public static void ShowAchievementsUI() { }
+		public static void ShowLeaderboardUI() { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject() { }
+		public AndroidJavaObject(string className, params object[] args) { }
+
+		public void Call(string method, params object[] args) { }
+		public T Call<T>(string method, params object[] args) { return Empty<T>(); }
+		public void CallStatic(string method, params object[] args) { AndroidJNI.Static(method, args); }
+		public T CallStatic<T>(string method, params object[] args) { return AndroidJNI.Static<T>(method, args); }
+		public T Get<T>(string field) { return Empty<T>(); }
+		public T GetStatic<T>(string field) { return Empty<T>(); }
+		public void Dispose() { }
+
+		internal static T Empty<T>()
+		{
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject();
+			if (typeof(T) == typeof(string)) return (T)(object)"";
+			return default(T);
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) { }
+	}
+
+	public static class AndroidJNI
+	{
+		public static int AttachCurrentThread() { return 0; }
+
+		internal static void Static(string method, object[] args) { Static<int>(method, args); }
+
+		// The notification plug-in's SendNotification(delay, ticker, title, message, …) is written out.
+		internal static T Static<T>(string method, object[] args)
+		{
+			if (method == "SendNotification")
+				Console.Error.WriteLine("Notification: in " + args[0] + " s: " + args[2] + " / " + args[3]);
+			else if (method.StartsWith("Cancel"))
+				Console.Error.WriteLine("Notification: " + method);
+			return AndroidJavaObject.Empty<T>();
+		}
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		string id { get; }
+		void Authenticate(Action<bool> callback);
+	}
+
+	class LocalUser : ILocalUser
+	{
+		public bool authenticated { get { return false; } }
+		public string id { get { return ""; } }
+		public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		public string name { get { return EngineLoop.SceneName; } }
+	}
+
+	public static class SceneManager
+	{
+		public static Scene GetActiveScene() { return new Scene(); }
+		/// <summary>Loaded at the start of the next frame, through the builder the start registers.</summary>
+		public static void LoadScene(string sceneName) { EngineLoop.LoadScene(sceneName); }
+	}
+}
+
+namespace UnityEngine.Events
+{
+	public class UnityEvent
+	{
+		readonly List<Action> listeners = new List<Action>();
+		public void AddListener(Action a) { listeners.Add(a); }
+		public void RemoveListener(Action a) { listeners.Remove(a); }
+		public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
+	}
+}
+
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult { Ok }
+
+	public static class Analytics
+	{
+		public static AnalyticsResult CustomEvent(string name, IDictionary<string, object> data)
+		{
+			var sb = new StringBuilder("Analytics: " + name);
+			if (data != null) foreach (var kv in data) sb.Append(' ').Append(kv.Key).Append('=').Append(kv.Value);
+			Console.Error.WriteLine(sb);
+			return AnalyticsResult.Ok;
+		}
+
+		public static AnalyticsResult Transaction(string productId, decimal amount, string currency)
+		{
+			return Transaction(productId, amount, currency, null, null);
+		}
+
+		public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+		{
+			Console.Error.WriteLine("Analytics: transaction " + productId + " " + amount + " " + currency);
+			return AnalyticsResult.Ok;
+		}
+	}
+}
+
+// TCDataMgr.cs imports these two namespaces and uses nothing from them; each holds the one type
+// that lets the namespace exist.
+namespace UnityEngine.EventSystems
+{
+	public class EventSystem : Behaviour { }
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : Behaviour { }
+}
