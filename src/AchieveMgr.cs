@@ -53,6 +53,10 @@ public class AchieveMgr : MonoBehaviour
     public const int TYPE_Skill = 39;
     /* end */
 
+    public enum MissionType {
+        CardAll = TYPE_Card,
+    }
+
     // Use this for initialization
     void Awake()
     {
@@ -155,6 +159,10 @@ public class AchieveMgr : MonoBehaviour
 
     public void ReInitItem(int icondtype)
     {
+        // A card granted while ConnectDBMgr loads comes before the rows exist; CreateItems sets
+        // their progress at Start.
+        if (achieveItemList == null)
+            return;
         // Relies on achieveDataList being in the fixed order given by GetCurCondIndex; an unknown
         // type returns -1 and would fail as an index.
         int iachieveindex = GetCurCondIndex(icondtype);

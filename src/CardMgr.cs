@@ -11,6 +11,14 @@ public class CardMgr : MonoBehaviour
 	public const int Index_Food = 1;
 	public const int Index_City = 2;
 
+	/// <summary>
+	/// Indexes of the cards that count staff levels (manager level) and staff income.
+	/// </summary>
+	public static class CardType {
+		public const int C_TIP = 8;
+		public const int C_LEVEL = 20;
+	}
+
 	/********************
 	 * Card Sound
 	 * ******************/

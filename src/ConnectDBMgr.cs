@@ -127,6 +127,7 @@ public class ConnectDBMgr : MonoBehaviour {
         bCalc = false;
 
         cmpNotiRewMgr.SendNotiRew();
+        cmpManageMgr.ProcessAtQuit();
         UpdateCmpInfo();
         UpdateDataAndTime();
         cmpCookMgr.SaveBossTime();
@@ -406,6 +407,8 @@ public class ConnectDBMgr : MonoBehaviour {
         dbMgr.CreateTable<CustomCData>();
 
         dbMgr.CreateTable<SkillData>();
+        dbMgr.CreateTable<PasvData>();
+        dbMgr.CreateTable<NotiRewData>();
 
         dbMgr.CreateTable<CardData>();
         dbMgr.CreateTable<CardFoodData>();

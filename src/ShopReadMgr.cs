@@ -7,7 +7,7 @@ using System.Collections.Generic;
 // 오프라인에서도 갱신할 수 있도록 한다.
 public class ShopReadMgr : MonoBehaviour
 {
-	protected List<LeftTimeData> leftTimeList;				// list for left time datas
+	public List<LeftTimeData> leftTimeList;					// list for left time datas
 	protected int iTime;									// time elapsed
 
 	[Header("Manager Component")]

@@ -268,9 +268,8 @@ public class TCDataMgr : Singleton<TCDataMgr>
         LoadShopUpgradeData();
 
         LoadPrestigeData();
-        // LoadCustomCData is not called here, so customCDataList and its bonuses stay unset after
-        // a full load unless something calls it separately.
         LoadCustomPData();
+        LoadCustomCData();
         LoadMissionData();
 
         LoadResData();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TutoSettingsReadMgr : SettingsReadMgr
 {
-	public TutorialMgr cmpTutorialMgr;
+	public TutoMgr cmpTutorialMgr;
 
 	/// <summary>
 	/// Updates the shared localization first, then reloads the tutorial text in the new language.

@@ -11,13 +11,13 @@ namespace Stores.Renmevex
 		/// <summary>A test's own call: the next purchase answers paid.</summary>
 		public static void AnswerPaidForTest() { paidNext = true; }
 
-		/// <summary>Asks the store to buy the product; the answer comes back through onResult
-		/// (paid or not, and the store's message).</summary>
-		public static void Purchase(string sku, Action<bool, string> onResult)
+		/// <summary>Asks the store to buy the product; the answer (paid or not) comes back through
+		/// onResult.</summary>
+		public static void Purchase(string sku, Action<bool> onResult)
 		{
 			bool paid = paidNext;
 			paidNext = false;
-			onResult(paid, paid ? "paid" : "not paid: no store on this machine");
+			onResult(paid);
 		}
 	}
 }

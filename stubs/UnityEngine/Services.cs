@@ -191,8 +191,6 @@ namespace UnityEngine
 		public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
 		public static void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
-		public static void ShowAchievementsUI() { }
-		public static void ShowLeaderboardUI() { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -233,11 +231,11 @@ namespace UnityEngine
 
 		internal static void Static(string method, object[] args) { Static<int>(method, args); }
 
-		// The notification plug-in's SendNotification(delay, ticker, title, message, …) is written out.
+		// The notification plug-in's SendNotification(delay in ms, ticker, title, message, …) is written out.
 		internal static T Static<T>(string method, object[] args)
 		{
 			if (method == "SendNotification")
-				Console.Error.WriteLine("Notification: in " + args[0] + " s: " + args[2] + " / " + args[3]);
+				Console.Error.WriteLine("Notification: in " + System.Convert.ToInt64(args[0]) / 1000 + " s: " + args[2] + " / " + args[3]);
 			else if (method.StartsWith("Cancel"))
 				Console.Error.WriteLine("Notification: " + method);
 			return AndroidJavaObject.Empty<T>();
@@ -250,15 +248,11 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string id { get; }
-		void Authenticate(Action<bool> callback);
 	}
 
 	class LocalUser : ILocalUser
 	{
 		public bool authenticated { get { return false; } }
-		public string id { get { return ""; } }
-		public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
 	}
 }
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// Tutorial steps that KitchenMgr re-evaluates.
+/// </summary>
+public enum enumTutoSub3
+{
+	ENABLEKITCHEN = TutoMgr.TUTO_Kitchen,
+}
