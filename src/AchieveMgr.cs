@@ -80,6 +80,7 @@ public class AchieveMgr : MonoBehaviour
     void Start()
     {
         CreateItems();
+        ReInitItems();
         bLoading = false;
     }
 
@@ -159,9 +160,9 @@ public class AchieveMgr : MonoBehaviour
 
     public void ReInitItem(int icondtype)
     {
-        // A card granted while ConnectDBMgr loads comes before the rows exist; CreateItems sets
-        // their progress at Start.
-        if (achieveItemList == null)
+        // A card granted while ConnectDBMgr loads or starts comes before the rows exist;
+        // CreateItems sets their progress at Start.
+        if (achieveItemList == null || achieveItemList.Count == 0)
             return;
         // Relies on achieveDataList being in the fixed order given by GetCurCondIndex; an unknown
         // type returns -1 and would fail as an index.

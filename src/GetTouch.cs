@@ -63,6 +63,7 @@ public class GetTouch : MonoBehaviour
 	{
 		++iTouchCount;
 		++TCDataMgr.playData.TapCount;
+		Singleton<TCDataMgr>.Instance.CheckCard(1);
 
 		BigInteger biabil;
 		if (Singleton<CCRateMgr>.Instance.GetIsCritical())

@@ -156,7 +156,7 @@ public class MissionMgr : MonoBehaviour
 		TCDataMgr.playData.MissionCountMax++;
 		Singleton<TCDataMgr>.Instance.iMissionCountMax++;
 		cmpConnectDBMgr.UpdatePlayData(TCDataMgr.playData);
-		Singleton<TCDataMgr>.Instance.CheckCard(8);
+		Singleton<TCDataMgr>.Instance.CheckCard(22);
 		cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_Mission);
 
 		data.BefType2 = data.BefType1;
