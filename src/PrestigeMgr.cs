@@ -35,6 +35,10 @@ public class PrestigeMgr : MonoBehaviour
     public ConnectDBMgr cmpConnectDBMgr;
     public TutoMgr cmpTutoMgr;
     public UIGame cmpUIGame;
+    public CharMgr cmpCharMgr;
+    public ManageMgr cmpManageMgr;
+    public CookMgr cmpCookMgr;
+    public SkillMgr cmpSkillMgr;
 #endregion
 #region Language UI
     [Header("Language UI")]
@@ -455,6 +459,20 @@ public class PrestigeMgr : MonoBehaviour
             }
         }
         cmpUIGame.SetMenuBadge(3, isAvail);
+
+        // The run starts again: money, chef, staff, dish and skill cooldowns go back to their first
+        // values; tools, cards and prestige items stay.
+        TCDataMgr.playData.GameMoney = 0;
+        cmpCharMgr.ResetChar();
+        Singleton<CAbilMgr>.Instance.SetPasvLv100Unit(TCDataMgr.playData.CharLevel);
+        cmpCharMgr.SetCurCAbilInfo();
+        cmpConnectDBMgr.ResetManageData();
+        cmpManageMgr.ResetItems();
+        cmpCookMgr.ResetCook();
+        cmpSkillMgr.ResetReuseSkill();
+        SetNewResAvail();
+        cmpConnectDBMgr.UpdatePlayData(TCDataMgr.playData);
+        cmpUIGame.SetGameMoney();
     }
 
     public void SetNewResAvail()

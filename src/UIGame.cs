@@ -144,8 +144,6 @@ public class UIGame : MonoBehaviour
 	public UILabel lblToolConfirm;
 
 	[Header("Manager Component")]
-	public ConnectDBMgr cmpConnectDBMgr;
-	public CookMgr cmpCookMgr;
 	public CharMgr cmpCharMgr;
 	public ManageMgr cmpManageMgr;
 	public PrestigeMgr cmpPrestigeMgr;
@@ -860,30 +858,13 @@ public class UIGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the new restaurant (prestige, with the ad bonus if bads), then starts the run again:
-	/// money, chef, staff and dish go back to their first values.
+	/// Opens the new restaurant (prestige, with the ad bonus if bads); PrestigeMgr.NewRestaurant
+	/// also starts the run again.
 	/// </summary>
 	protected void NewResProcess(bool bads)
 	{
 		ClosePopup(ePopup.NewRes);
-		ulong ulnewres = TCDataMgr.playData.NewResCount;
 		cmpPrestigeMgr.NewRestaurant(bads);
-		// NewRestaurant does nothing below the level it needs.
-		if (TCDataMgr.playData.NewResCount == ulnewres)
-		{
-			return;
-		}
-
-		TCDataMgr.playData.GameMoney = 0;
-		cmpCharMgr.ResetChar();
-		Singleton<CAbilMgr>.Instance.SetPasvLv100Unit(TCDataMgr.playData.CharLevel);
-		cmpCharMgr.SetCurCAbilInfo();
-		cmpConnectDBMgr.ResetManageData();
-		cmpManageMgr.ResetItems();
-		cmpCookMgr.ResetCook();
-		cmpPrestigeMgr.SetNewResAvail();
-		cmpConnectDBMgr.UpdatePlayData(TCDataMgr.playData);
-		SetGameMoney();
 		CheckTuto();
 	}
 	#endregion
