@@ -184,6 +184,7 @@ public class CustomMgr : MonoBehaviour
     void Start()
     {
         CreateItems();
+        CreateCItems();
         if (TCDataMgr.customizeData.ModuleC == SET_CHAR.CUSTOMIZE)
         {
             iCurrentMenu = iIndex0;
