@@ -78,7 +78,7 @@ public class ToolFSM : MonoBehaviour {
 	/// taps.
 	/// </summary>
 	public void SetToolImage(int itype, int index, bool banim) {
-		iSelectedStep = itype;
+		iSelectedStep = index;
 
 		bAnim = banim;
 		// Taps work only for a tool with a level that either animates or plays sound alone.
