@@ -65,6 +65,8 @@ public static class SceneBuilder
 	{
 		{ typeof(UITable), c => ((UITable)c).columns = 2 },
 		{ typeof(UIGrid), c => ((UIGrid)c).maxPerLine = 4 },
+		// the kitchen's floor and walls, of the kind their fields name (toolFloor, toolWallLeft, toolWallRight)
+		{ typeof(WallFloorSetting), c => Enum.TryParse(c.name.Substring(4), out ((WallFloorSetting)c).wallFloorType) },
 	};
 
 	static readonly Dictionary<Type, Component> managers = new Dictionary<Type, Component>();
