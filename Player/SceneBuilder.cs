@@ -91,7 +91,8 @@ public static class SceneBuilder
 			c.gameObject.isBlank = true;
 			Fill(c);
 		}
-		EngineLoop.AwakeAll(new[] { (MonoBehaviour)managers[typeof(ConnectDBMgr)] });
+		// The script order the game needs: the data first, then the language the others' texts use.
+		EngineLoop.AwakeAll(new[] { (MonoBehaviour)managers[typeof(ConnectDBMgr)], (MonoBehaviour)managers[typeof(SettingsMgr)] });
 	}
 
 	/// <summary>Fills a component's serialized fields that are still null.</summary>
