@@ -370,19 +370,19 @@ public class DrinkMgr : MonoBehaviour
 			cmpUIGame.OpenPanelAdsRew(4, 
 									  string.Format(LocalizationText.GetText("surprise_rwd_energy"),
 									  				iRwTimeCAbil, arIRewardCAbil[iget])
-										, -1, itype, GET_NONE);
+										, -1, itype, iget);
 			break;
 		case I_AUTOTAP:
 			cmpUIGame.OpenPanelAdsRew(4, 
 									  string.Format(LocalizationText.GetText("surprise_rwd_coffee"),
 									  				arIRewardAutoTap[iget], cmpSkillMgr.GetSkillAutoTap())
-										, -1, itype, GET_NONE);
+										, -1, itype, iget);
 			break;
 		case I_CRTRATE:
 			cmpUIGame.OpenPanelAdsRew(4, 
 									  string.Format(LocalizationText.GetText("surprise_rwd_cola"),
 									  				iRwTimeCrtRate, arIRewardCrtRate[iget])
-										, -1, itype, GET_NONE);
+										, -1, itype, iget);
 			break;
 		case I_GOLD:
 			string str = (ScottGarland.BigInteger.MultiplyFloat(TCDataMgr.playData.CurCookRew,
@@ -393,7 +393,7 @@ public class DrinkMgr : MonoBehaviour
 						   * TGoldMgr.Instance.GetTotalPercent())
 						   * (ScottGarland.BigInteger)arIRewardGold[iget]).ToStringFormat();
 			cmpUIGame.OpenPanelAdsRew(4,
-			                          str, 0, itype, GET_NONE);
+			                          str, 0, itype, iget);
 			break;
 		default:
 			break;

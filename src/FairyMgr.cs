@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Diamond-granting fairy. Flights start only once the tutorial allows tools, and a new flight
-/// waits until the previous reward is settled.
+/// Diamond-granting fairy. Flights start only once the tutorial allows tools, which also lets the
+/// toaster fairy (FairyFakeMgr) fly, and a new flight waits until the previous reward is settled.
 /// </summary>
 public class FairyMgr : MonoBehaviour
 {
@@ -60,6 +60,7 @@ public class FairyMgr : MonoBehaviour
 	[Header("Manager Component")]
 	public TutoMgr	cmpTutoMgr;
 	public UIGame cmpUIGame;
+	public FairyFakeMgr cmpFairyFakeMgr;
 
 	
 	[Range(1, 1200)]
@@ -181,6 +182,7 @@ public class FairyMgr : MonoBehaviour
 		{
 			yield return new WaitForSeconds(10);
 		}
+		cmpFairyFakeMgr.SetFairyAvail(true);
 
 		while (true)
 		{
