@@ -23,6 +23,7 @@ public static class SceneBuilder
 		typeof(SettingsMgr), typeof(TutoMgr), typeof(GetTouch), typeof(ATapMgr), typeof(UseTimeMgr), typeof(NotiRewMgr),
 		typeof(TapChefPluginMgr), typeof(BonusCookMgr), typeof(CharacterFSM), typeof(CharacterUIFSM), typeof(UICookBar),
 		typeof(ClockFSM), typeof(FairyMgr), typeof(FairyFakeMgr), typeof(AnalyticsMgr), typeof(WorldTest),
+		typeof(TutoSettingsReadMgr),
 	};
 
 	/// <summary>Lengths of the serialized arrays, as the scene file sets them ("Type.field").</summary>
@@ -89,7 +90,24 @@ public static class SceneBuilder
 			c.gameObject.isBlank = true;
 			Fill(c);
 		}
+		PlaceSounds();
 		EngineLoop.AwakeAll(new[] { (MonoBehaviour)managers[typeof(ConnectDBMgr)] });
+	}
+
+	/// <summary>The scene keeps the managers' sounds under the settings' wrappers (SettingsMgr): the
+	/// music, the buttons' common sound, and every other sound with the effects.</summary>
+	static void PlaceSounds()
+	{
+		var settings = Get<SettingsMgr>();
+		foreach (var c in managers.Values)
+			for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(FIELDS))
+				{
+					if (!EngineLoop.IsSerialized(f) || (f.FieldType != typeof(AudioSource) && f.FieldType != typeof(AudioSource[]))) continue;
+					var wrapper = f.Name == "asBgm" ? settings.trfBGMWrapper : f.Name == "asCommon" ? settings.trfUIWrapper : settings.trfEFCWrapper;
+					foreach (var a in f.GetValue(c) as AudioSource[] ?? new[] { (AudioSource)f.GetValue(c) })
+						a.transform.SetParent(wrapper, false);
+				}
 	}
 
 	/// <summary>Fills a component's serialized fields that are still null.</summary>
