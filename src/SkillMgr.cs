@@ -119,6 +119,13 @@ public class SkillMgr : MonoBehaviour {
 	void Start() {
 		CreateItems();
 
+		// A skill used before a restart goes on for what is left of its time: its cooldown, from
+		// which the time away is already taken off, tells how long ago it started.
+		for(int i=1; i<fSkillReuseTimeList.Count; ++i) {
+			int ileft = iSkillUseTimeTotalList[i] - (int)(fSkillReuseTimeTotalList[i] - fSkillReuseTimeList[i]);
+			if(fSkillReuseTimeList[i] > 0 && ileft > 0) ResumeSkill(i, ileft);
+		}
+
 		bLoading = false;
 	}
 
@@ -561,6 +568,22 @@ public class SkillMgr : MonoBehaviour {
 		arMethodSkillStart[index].Invoke();
 
 		bLoading = false;
+	}
+
+	protected void ResumeSkill(int index, int itime) {
+		cmpUTMgr.SetSkillTime(index, itime);
+
+		switch(index) {
+		case 1:
+			Singleton<CAbilMgr>.Instance.StartPercentAdd(itime, fCurSkillEfcList[index]);
+			break;
+		case 2:
+			cmpATapMgr.StartAutoTap(itime);
+			break;
+		case 3:
+			Singleton<GTapMgr>.Instance.StartPercentAdd(itime, fCurSkillEfcList[index]);
+			break;
+		}
 	}
 
 	public float GetSkillCAbil() {
