@@ -113,7 +113,7 @@ public class ManageTests
 
 	static ManageItem[] Rows()
 	{
-		return SceneBuilder.Get<ManageMgr>().tblMarketStaff.transform.Cast<Transform>().Select(t => t.GetComponent<ManageItem>()).ToArray();
+		return SceneBuilder.Get<ManageMgr>().tblMarketStaff.GetComponentsInChildren<ManageItem>(true);
 	}
 
 	/// <summary>A new save whose time server is one of this process's own (not another start's).</summary>

@@ -11,7 +11,6 @@ public class UIWidget : MonoBehaviour
 	public int width = 100;
 	public int height = 100;
 	public int depth;
-	public float alpha { get { return color.a; } set { color.a = value; } }
 	public virtual void MakePixelPerfect() { }
 }
 
@@ -50,25 +49,21 @@ public class UIDragScrollView : MonoBehaviour { }
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public int maxPerLine;
 	public bool repositionNow;
-	public void Reposition() { repositionNow = false; }
 }
 
 public class UITable : MonoBehaviour
 {
 	public int columns;
 	public bool repositionNow;
-	public void Reposition() { repositionNow = false; }
 }
 
 public class UIPanel : MonoBehaviour
 {
 	public Vector2 clipOffset;
-	public Vector2 viewSize = new Vector2(100f, 100f);
-	public Vector2 GetViewSize() { return viewSize; }
+	public Vector2 GetViewSize() { return new Vector2(100f, 100f); }
 }
 
 public class UIScrollView : MonoBehaviour
@@ -96,9 +91,7 @@ public class UITweener : MonoBehaviour
 	public enum Style { Once, Loop, PingPong }
 	public Style style = Style.Once;
 	public float duration = 1f;
-	public bool forward { get; private set; }
-	public void PlayForward() { forward = true; enabled = true; }
-	public void PlayReverse() { forward = false; enabled = true; }
+	public void PlayForward() { enabled = true; }
 	public void ResetToBeginning() { }
 }
 

@@ -27,7 +27,7 @@ namespace SimpleSQL
 		SQLiteConnection connection;
 
 		/// <summary>The working database file.</summary>
-		public string DatabasePath
+		string DatabasePath
 		{
 			get { return Path.Combine(Application.persistentDataPath, (databaseFile != null ? databaseFile.name : "Database") + ".db"); }
 		}

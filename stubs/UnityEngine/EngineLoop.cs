@@ -20,7 +20,7 @@ namespace UnityEngine
 		static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
 
-		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+		class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
 		/// <summary>While true (the scene being built), new components wait for AwakeAll.</summary>
 		public static bool Deferred;
@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static Action<Component> FillFields;
 		/// <summary>Rebuilds the scene of that name (the start registers it).</summary>
 		public static Action<string> SceneBuilder;
-		public static string SceneName = "Main";
+		internal static string SceneName = "Main";
 		static string pendingScene;
 		/// <summary>Counts the exceptions logged from scripts.</summary>
 		public static int ExceptionCount;
@@ -79,7 +79,7 @@ namespace UnityEngine
 		public static void LogException(Exception e)
 		{
 			ExceptionCount++;
-			Debug.LogError("Exception: " + e);
+			Console.Error.WriteLine("Error: Exception: " + e);
 		}
 
 		// ---- lifecycle ----
@@ -157,11 +157,6 @@ namespace UnityEngine
 					foreach (var mb in Behaviours(go)) Call(mb, method, args);
 		}
 
-		internal static void Send(GameObject go, string method, object value)
-		{
-			foreach (var mb in Behaviours(go)) Call(mb, method, value);
-		}
-
 		/// <summary>Runs one frame of dt seconds (scaled by Time.timeScale).</summary>
 		public static void Step(float dt)
 		{
@@ -221,7 +216,6 @@ namespace UnityEngine
 				switch (top.Current)
 				{
 					case WaitForSeconds w: co.waitLeft = w.seconds; return;
-					case WaitForSecondsRealtime w: co.waitLeft = w.seconds; return;
 					case IEnumerator nested: co.stack.Push(nested); continue;
 					case Coroutine other: co.waitFor = other; return;
 					default: return;
@@ -250,9 +244,9 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -260,18 +254,12 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (var inv in invokes.ToArray())
 			{
 				if (inv.at > Time.time || !invokes.Contains(inv)) continue;
-				if (inv.repeat > 0f) inv.at += inv.repeat;
-				else invokes.Remove(inv);
+				invokes.Remove(inv);
 				if (!inv.owner.destroyed) Call(inv.owner, inv.method);
 			}
 		}
@@ -390,7 +378,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(root ? src.name + "(Clone)" : src.name)
 			{
-				active = src.active, isBlank = src.isBlank, tag = src.tag, layer = src.layer
+				active = src.active, isBlank = src.isBlank, layer = src.layer
 			};
 			map[src] = go;
 			map[src.transform] = go.transform;

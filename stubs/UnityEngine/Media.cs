@@ -12,14 +12,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	public class AudioClip : Object
 	{
 		public float length;
@@ -31,13 +23,8 @@ namespace UnityEngine
 		public float volume = 1f;
 		public bool mute;
 		public bool loop;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
-		/// <summary>How many times Play was called (the speaker's stand-in).</summary>
-		public int playCount;
-
-		public void Play() { isPlaying = true; playCount++; }
-		public void PlayOneShot(AudioClip c) { playCount++; }
+		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
 	}
@@ -66,7 +53,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 	}
 
 	public class SpriteRenderer : Renderer
@@ -88,7 +74,6 @@ namespace UnityEngine
 		public void SetTrigger(string name) { parameters[name] = true; }
 		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -111,7 +96,6 @@ namespace UnityEngine
 	{
 		public static Camera main { get { return FindObjectOfType<Camera>(); } }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 	}
 
 	public class Collider2D : Behaviour { }

@@ -22,7 +22,6 @@ namespace UnityEngine
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { Android = 11 }
 
 	public static class Application
 	{
@@ -30,17 +29,13 @@ namespace UnityEngine
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-save");
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
 		public static void Quit() { EngineLoop.Broadcast("OnApplicationQuit"); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { EngineLoop.LogException(e); }
 	}
 
@@ -75,8 +70,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{
@@ -96,7 +89,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		/// <summary>The Resources folder; found upward from the working folder unless set.</summary>
-		public static string root;
+		static string root;
 
 		static string Root
 		{
@@ -139,10 +132,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -152,12 +143,11 @@ namespace UnityEngine
 		static int touchFrame = -1;
 
 		public static Vector3 mousePosition;
-		public static bool multiTouchEnabled = true;
 
 		/// <summary>Delivers a touch at a screen position in the next frame (the start's `tap`).</summary>
 		public static void Press(Vector2 position)
 		{
-			pending.Add(new Touch { fingerId = pending.Count, position = position, phase = TouchPhase.Began, tapCount = 1 });
+			pending.Add(new Touch { position = position, phase = TouchPhase.Began });
 			mousePosition = position;
 		}
 
@@ -178,13 +168,7 @@ namespace UnityEngine
 
 		public static int touchCount { get { return Current.Count; } }
 		public static Touch GetTouch(int index) { return Current[index]; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && Current.Count > 0; }
-		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
 	}
-
-	public enum KeyCode { Escape = 27 }
 
 	public static class Social
 	{
@@ -273,38 +257,27 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Events
 {
+	/// <summary>The calls the scene file wires to the event are not here, so it calls nothing.</summary>
 	public class UnityEvent
 	{
-		readonly List<Action> listeners = new List<Action>();
-		public void AddListener(Action a) { listeners.Add(a); }
-		public void RemoveListener(Action a) { listeners.Remove(a); }
-		public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
+		public void Invoke() { }
 	}
 }
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok }
-
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent(string name, IDictionary<string, object> data)
+		public static void CustomEvent(string name, IDictionary<string, object> data)
 		{
 			var sb = new StringBuilder("Analytics: " + name);
-			if (data != null) foreach (var kv in data) sb.Append(' ').Append(kv.Key).Append('=').Append(kv.Value);
+			foreach (var kv in data) sb.Append(' ').Append(kv.Key).Append('=').Append(kv.Value);
 			Console.Error.WriteLine(sb);
-			return AnalyticsResult.Ok;
 		}
 
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency)
-		{
-			return Transaction(productId, amount, currency, null, null);
-		}
-
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+		public static void Transaction(string productId, decimal amount, string currency, string receiptPurchaseData = null, string signature = null)
 		{
 			Console.Error.WriteLine("Analytics: transaction " + productId + " " + amount + " " + currency);
-			return AnalyticsResult.Ok;
 		}
 	}
 }
