@@ -554,7 +554,7 @@ public class UIGame : MonoBehaviour
 	/// </summary>
 	public void BtnPopupClosePressed(int ipopup)
 	{
-		arGoPopup[ipopup].SetActive(false);
+		ClosePopup((ePopup)ipopup);
 	}
 
 	public void OpenPanelMessage(string strmsg)
