@@ -233,6 +233,7 @@ public class ShopMgr : ShopReadMgr
 				upgradeData.CurPrice = upgradeData.BasePrice + (upgradeData.Level - 1) * upgradeData.AddPrice;
 				cmpConnectDBMgr.UpdateShopUpgradeData(upgradeData.ID, upgradeData.Level);
 				cmpManageMgr.CalcCashBoxTime();
+				Singleton<TCDataMgr>.Instance.CheckCard(23);
 				break;
 		}
 

@@ -226,6 +226,9 @@ public class UIGame : MonoBehaviour
 	public void SetGameMoney()
 	{
 		lblGameMoney.text = TCDataMgr.playData.GameMoney.ToStringFormat();
+		cmpCharMgr.SetCurCAbilInfoLite();
+		cmpManageMgr.ReInitItems();
+		cmpManageMgr.CheckNewMS();
 	}
 
 	public void SetGameDiamond()

@@ -70,6 +70,28 @@ public class CookingTests
 	}
 
 	[Fact]
+	public void CookingPastThePriceTurnsTheChefButtonAndBadgeOnAndSpendingTurnsThemOff()
+	{
+		GameProcess.Run(typeof(CookingTests), nameof(ChefButtonFollowsMoney), GameProcess.NewSave());
+	}
+
+	static void ChefButtonFollowsMoney(string save)
+	{
+		Program.Start(save);
+		var charMgr = SceneBuilder.Get<CharMgr>();
+		var badge = SceneBuilder.Get<UIGame>().arGoMenuBadge[(int)GAME_MENU.UPGRADE_TOOL];
+		Assert.False(charMgr.goBtnLevelUp.activeSelf);
+		Program.Run("tap 40");
+		Program.Run("wait 2");
+		Assert.True(charMgr.goBtnLevelUp.activeSelf);
+		Assert.True(badge.activeSelf);
+		Program.Run("click CharMgr BtnLevelUpPressed");    // 3.78K less 1.5K, under the next 9K
+		Assert.False(charMgr.goBtnLevelUp.activeSelf);
+		Assert.False(badge.activeSelf);
+		Assert.Equal(0, EngineLoop.ExceptionCount);
+	}
+
+	[Fact]
 	public void ThreeQuickLevelUpsOpenTheTimesTenAndHundredChoiceUntilTwoSecondsPass()
 	{
 		string save = GameProcess.NewSave();

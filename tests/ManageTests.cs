@@ -76,6 +76,25 @@ public class ManageTests
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}
 
+	[Fact]
+	public void CookingPastTheFirstStaffPriceTurnsItsButtonAndTheMenuBadgeOn()
+	{
+		GameProcess.Run(typeof(ManageTests), nameof(StaffButtonFollowsMoney), GameProcess.NewSave());
+	}
+
+	static void StaffButtonFollowsMoney(string save)
+	{
+		Program.Start(save);
+		var badge = SceneBuilder.Get<UIGame>().arGoMenuBadge[(int)GAME_MENU.MANAGEMENT];
+		Assert.False(Rows()[0].goBtnLevelUp.activeSelf);
+		Program.Run("tap 40");
+		Program.Run("wait 2");
+		Assert.True(Rows()[0].goBtnLevelUp.activeSelf);
+		Assert.True(Rows()[0].goBadge.activeSelf);
+		Assert.True(badge.activeSelf);
+		Assert.Equal(0, EngineLoop.ExceptionCount);
+	}
+
 	/// <summary>Hires the first row (and, for the rules, marks row ownedRow owned in the save),
 	/// pauses, resumes after a minute away, pauses and quits.</summary>
 	static void HireAndPause(string save, int ownedRow)
