@@ -150,7 +150,10 @@ public static class SceneBuilder
 		if (ft == typeof(GameObject))
 		{
 			if (name.StartsWith("prf")) return new GameObject(name) { isAsset = true, isBlank = true };
-			return Child(owner, name);
+			var go = Child(owner, name);
+			// the scene file holds the tutorial's overlay hidden: TutoMgr shows it when a step needs it
+			go.SetActive(key != "TutoMgr.goGroupTuto");
+			return go;
 		}
 		if (typeof(Transform).IsAssignableFrom(ft)) return Child(owner, name).transform;
 		if (typeof(Component).IsAssignableFrom(ft))

@@ -506,6 +506,9 @@ public class UIGame : MonoBehaviour
 			break;
 		case GAME_MENU.COSTUME:
 			cmpCustomMgr.CloseModule();
+			// Leaving before the intro's item is worn puts the main tutorial back (TutoMgr.ShowTutoCostume).
+			iCurPanel = -1;
+			cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Costume);
 			break;
 		case GAME_MENU.KITCHEN:
 			// Backing out puts the previewed tool back before the kitchen closes.

@@ -41,6 +41,24 @@ public class CookingTests
 	}
 
 	[Fact]
+	public void TouchesUnderAFullPanelDoNotCookAfterItCloses()
+	{
+		GameProcess.Run(typeof(CookingTests), nameof(TapUnderPanel), GameProcess.NewSave());
+	}
+
+	static void TapUnderPanel(string save)
+	{
+		Program.Start(save);
+		Program.Run("click UIGame BtnMenuPressed 10");
+		Program.Run("tap 20");
+		Program.Run("click UIGame BtnMenuClosePressed");
+		Program.Run("wait 0.2");
+		Assert.Equal(new BigInteger(1000), TCDataMgr.playData.CookLeftHP);
+		Assert.Equal(new BigInteger(0), TCDataMgr.playData.TapCount);
+		Assert.Equal(0, EngineLoop.ExceptionCount);
+	}
+
+	[Fact]
 	public void ChefLevelUpSpendsTheShownPriceAndNothingWithoutTheMoney()
 	{
 		GameProcess.Run(typeof(CookingTests), nameof(LevelUpChef), GameProcess.NewSave());

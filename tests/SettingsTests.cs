@@ -187,6 +187,30 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void AfterTheTutorialLeavingTheCostumePanelHidesItsIntroUntilALaterVisit()
+	{
+		string save = GameProcess.NewSave();
+		System.IO.File.WriteAllText(System.IO.Path.Combine(save, "PlayerPrefs.txt"), "tutofirst\t8\n");
+		GameProcess.Run(typeof(SettingsTests), nameof(LeaveCostumeIntro), save);
+	}
+
+	static void LeaveCostumeIntro(string save)
+	{
+		Program.Start(save);
+		Assert.False(Tuto.IsOnTuto());
+		Program.Run("click UIGame BtnMenuPressed 5");
+		Assert.True(Tuto.IsOnTuto());
+		Assert.Equal("Dress up the chef!", Tuto.lblTutoCon.text);
+		Program.Run("click UIGame BtnMenuClosePressed");
+		Assert.False(Tuto.IsOnTuto());
+		Program.Run("click UIGame BtnMenuPressed 5");
+		Assert.True(Tuto.IsOnTuto());
+		Program.Run("click UIGame BtnMenuPressed 1");
+		Assert.False(Tuto.IsOnTuto());
+		Assert.Equal(0, EngineLoop.ExceptionCount);
+	}
+
+	[Fact]
 	public void MapChangerSetsTheLevelsAndReloadsTheScene()
 	{
 		GameProcess.Run(typeof(SettingsTests), nameof(ChangeMap), GameProcess.NewSave());

@@ -140,13 +140,16 @@ namespace UnityEngine
 	{
 		static readonly List<Touch> touches = new List<Touch>();
 		static readonly List<Touch> pending = new List<Touch>();
-		static int touchFrame = -1;
+		static int touchFrame = -1, pressFrame = -1;
 
 		public static Vector3 mousePosition;
 
-		/// <summary>Delivers a touch at a screen position in the next frame (the start's `tap`).</summary>
+		/// <summary>Delivers a touch at a screen position in the next frame only (the start's `tap`);
+		/// a touch that frame does not read is gone.</summary>
 		public static void Press(Vector2 position)
 		{
+			if (pressFrame != Time.frameCount) pending.Clear();
+			pressFrame = Time.frameCount;
 			pending.Add(new Touch { position = position, phase = TouchPhase.Began });
 			mousePosition = position;
 		}
@@ -159,7 +162,7 @@ namespace UnityEngine
 				{
 					touchFrame = Time.frameCount;
 					touches.Clear();
-					touches.AddRange(pending);
+					if (pressFrame == touchFrame - 1) touches.AddRange(pending);
 					pending.Clear();
 				}
 				return touches;
