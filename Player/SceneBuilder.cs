@@ -15,13 +15,15 @@ public static class SceneBuilder
 {
 	/// <summary>The scene's managers, one object each: the types the code's cmp… fields name, and
 	/// the ones the scene holds that nothing names.</summary>
+	// Start runs in this order: the phone's plug-in is ready before ConnectDBMgr's Start cancels
+	// the reminders of paid notification rewards.
 	static readonly Type[] Managers =
 	{
-		typeof(ConnectDBMgr), typeof(UIGame), typeof(CookMgr), typeof(CharMgr), typeof(SkillMgr), typeof(ManageMgr),
+		typeof(TapChefPluginMgr), typeof(ConnectDBMgr), typeof(UIGame), typeof(CookMgr), typeof(CharMgr), typeof(SkillMgr), typeof(ManageMgr),
 		typeof(CertMgr), typeof(KitchenMgr), typeof(CustomMgr), typeof(CardMgr), typeof(AchieveMgr), typeof(MissionMgr),
 		typeof(AttendMgr), typeof(ResMgr), typeof(PrestigeMgr), typeof(ShopMgr), typeof(DrinkMgr), typeof(AdsMgr),
 		typeof(SettingsMgr), typeof(TutoMgr), typeof(GetTouch), typeof(ATapMgr), typeof(UseTimeMgr), typeof(NotiRewMgr),
-		typeof(TapChefPluginMgr), typeof(BonusCookMgr), typeof(CharacterFSM), typeof(CharacterUIFSM), typeof(UICookBar),
+		typeof(BonusCookMgr), typeof(CharacterFSM), typeof(CharacterUIFSM), typeof(UICookBar),
 		typeof(ClockFSM), typeof(FairyMgr), typeof(FairyFakeMgr), typeof(AnalyticsMgr), typeof(WorldTest),
 		typeof(TutoSettingsReadMgr),
 	};

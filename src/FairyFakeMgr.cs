@@ -263,7 +263,7 @@ public class FairyFakeMgr : MonoBehaviour
 		switch (iSelectedReward)
 		{
 			case 0:
-				GameMoneyMgr.Instance.AddMoney(ScottGarland.BigInteger.MultiplyFloat(CRewardMgr.Instance.GetReward(TCDataMgr.playData.BonusCook), TGoldMgr.Instance.GetTotalPercent()));
+				GameMoneyMgr.Instance.AddMoney(GetGold());
 				cmpUIGame.SetGameMoney();
 				break;
 			case 1:
@@ -282,6 +282,35 @@ public class FairyFakeMgr : MonoBehaviour
 		iSelectedReward = -1;
 	}
 	
+	protected ScottGarland.BigInteger GetGold()
+	{
+		return ScottGarland.BigInteger.MultiplyFloat(CRewardMgr.Instance.GetReward(TCDataMgr.playData.BonusCook), TGoldMgr.Instance.GetTotalPercent());
+	}
+
+	/// <summary>
+	/// True while this fairy's tap is on its way to UIGame: the flight has ended, the trail not yet.
+	/// </summary>
+	public bool IsTouched()
+	{
+		return ptcTrace.isPlaying && !bMoveNow;
+	}
+
+	/// <summary>
+	/// What GetReward pays for the reward stored at tap time; an ad adds nothing to it.
+	/// </summary>
+	public string GetRewardText()
+	{
+		switch (iSelectedReward)
+		{
+			case 0:
+				return GetGold().ToStringFormat();
+			case 1: case 2:
+				return "100";
+			default:
+				return string.Empty;
+		}
+	}
+
 	#endregion
 
 }

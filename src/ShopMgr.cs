@@ -351,11 +351,16 @@ public class ShopMgr : ShopReadMgr
 	}
 
 	/// <summary>
-	/// The ad was watched: the item is given and its wait starts.
+	/// The ad was watched: the item, an ad item only, is given and its wait starts.
 	/// </summary>
 	public void ShopAdsComplete(int ishoptype, int ishopindex)
 	{
-		leftTimeList[Singleton<TCDataMgr>.Instance.shopDataWList[ishoptype][ishopindex].ItemType].LeftTime = I_AdsTime;
+		TapChefDataFormat.sShopData data = Singleton<TCDataMgr>.Instance.shopDataWList[ishoptype][ishopindex];
+		if(data.BuyType != BUY_ADS)
+		{
+			return;
+		}
+		leftTimeList[data.ItemType].LeftTime = I_AdsTime;
 		GetItem(ishoptype, ishopindex);
 		SaveBuyTime();
 		ShowBuyTime();

@@ -700,16 +700,20 @@ public class UIGame : MonoBehaviour
 
 	#region Fairy
 	/// <summary>
-	/// Both fairies open this panel. FairyMgr's trail is still on when its tap gets here (it stops
-	/// right after), so a stopped trail means the toaster fairy (FairyFakeMgr) was tapped.
+	/// Both fairies open this panel; the toaster fairy (FairyFakeMgr) tells whether its tap is the one.
 	/// </summary>
 	public void OpenPanelFairy(int irewtype)
 	{
 		iFairyReward = irewtype;
-		bFairyFake = !cmpFairyMgr.ptcTrace.isPlaying;
-		lblFairyReward.text = cmpFairyMgr.GetRewardText(irewtype, false);
-		lblFairyRewardAds.text = cmpFairyMgr.GetRewardText(irewtype, true);
+		bFairyFake = cmpFairyFakeMgr.IsTouched();
+		lblFairyReward.text = GetFairyRewardText(false);
+		lblFairyRewardAds.text = GetFairyRewardText(true);
 		OpenPopup(ePopup.Fairy);
+	}
+
+	protected string GetFairyRewardText(bool bads)
+	{
+		return bFairyFake ? cmpFairyFakeMgr.GetRewardText() : cmpFairyMgr.GetRewardText(iFairyReward, bads);
 	}
 
 	/// <summary>
@@ -739,7 +743,7 @@ public class UIGame : MonoBehaviour
 		{
 			return;
 		}
-		lblFairyR.text = cmpFairyMgr.GetRewardText(iFairyReward, bads);
+		lblFairyR.text = GetFairyRewardText(bads);
 		if (bFairyFake)
 		{
 			cmpFairyFakeMgr.GetReward();

@@ -43,49 +43,6 @@ public class RestaurantTests
 	}
 
 	[Fact]
-	public void NewRestaurantPaysThePrestigeAndStartsTheRunAgain()
-	{
-		string save = GameProcess.NewSave();
-		GameProcess.Run(typeof(RestaurantTests), nameof(SetCookLevel), save, 101);
-		GameProcess.Run(typeof(RestaurantTests), nameof(OpenNewRestaurant), save);
-	}
-
-	static void OpenNewRestaurant(string save)
-	{
-		Program.Start(save);
-		var prestige = SceneBuilder.Get<PrestigeMgr>();
-		Assert.True(prestige.goBtnNewRestaurant.activeSelf);
-		Assert.False(prestige.goBtnNewRestaurantFake.activeSelf);
-		// the restaurant of level 100 is open
-		Assert.Equal(2, Data.resDataList[1].IHave);
-		BigInteger before = TCDataMgr.playData.GamePrestige;
-		BigInteger avail = prestige.GetAvailablePrestige(101);
-		Assert.NotEqual("0", avail.ToString());
-
-		BigInteger cards = CardPrestige("click PrestigeMgr NewRestaurant False");
-		Assert.Equal((before + avail + cards).ToString(), TCDataMgr.playData.GamePrestige.ToString());
-		Assert.Equal(1ul, TCDataMgr.playData.NewResCount);
-		Assert.Equal(1, TCDataMgr.playData.CookLevel);
-		Assert.Equal(1, TCDataMgr.playData.CharLevel);
-		Assert.Equal("0", TCDataMgr.playData.GameMoney.ToString());
-		Assert.Equal(0, Data.manageDataList[0].Level);
-		Assert.Equal(101, TCDataMgr.playData.CookLevelMax);
-		Assert.False(prestige.goBtnNewRestaurant.activeSelf);
-		string screen = Program.Run("screen");
-		Assert.Contains("UIGame/lblCookLevel: Lv.1\n", screen);
-		Assert.Contains("UIGame/lblGameMoney: 0\n", screen);
-		Assert.Contains("PrestigeMgr/lblBtnNewRestaurantFake: Open restaurant 3\n", screen);
-
-		var db = SceneBuilder.Get<ConnectDBMgr>();
-		Assert.Equal(1ul, db.GetPlayData().NewResCount);
-		Assert.Equal(1, db.GetPlayData().CookLevel);
-		Assert.Equal(TCDataMgr.playData.GamePrestige.ToString(), db.GetPlayData().GamePrestige.ToString());
-		Assert.All(db.GetManageData(), m => Assert.Equal(0, m.Level));
-		Assert.Equal(0, EngineLoop.ExceptionCount);
-		Program.Run("quit");
-	}
-
-	[Fact]
 	public void RestaurantsShowOwnedLockedAndNewOnesAndATapSelectsOne()
 	{
 		string save = GameProcess.NewSave();
@@ -216,6 +173,13 @@ public class RestaurantTests
 
 		Assert.Equal(1ul, TCDataMgr.playData.NewResCount);
 		Assert.Equal(1, TCDataMgr.playData.CookLevel);
+		Assert.Equal(1, TCDataMgr.playData.CharLevel);
+		Assert.Equal("0", TCDataMgr.playData.GameMoney.ToString());
+		Assert.Equal(0, Data.manageDataList[0].Level);
+		Assert.Equal(101, TCDataMgr.playData.CookLevelMax);
+		Assert.False(SceneBuilder.Get<PrestigeMgr>().goBtnNewRestaurant.activeSelf);
+		Assert.Contains("UIGame/lblCookLevel: Lv.1\n", Program.Run("screen"));
+		Assert.Equal(1ul, SceneBuilder.Get<ConnectDBMgr>().GetPlayData().NewResCount);
 		Assert.False(SceneBuilder.Get<UIGame>().arGoPopup[(int)UIGame.ePopup.NewRes].activeSelf);
 		Assert.Equal((before + avail + cards).ToString(), TCDataMgr.playData.GamePrestige.ToString());
 		Assert.Equal(1, Data.prestigeDataList[0].Level);

@@ -179,7 +179,12 @@ public class ShopTests
 
 	static void PauseAndComeBack(string save)
 	{
-		Program.Start(save);
+		var err = System.Console.Error;
+		var log = new System.IO.StringWriter();
+		System.Console.SetError(log);
+		try { Program.Start(save); }
+		finally { System.Console.SetError(err); }
+		Assert.Contains("Notification: CancelNotificationAll", log.ToString());    // the start's check reaches the phone
 		Program.Run("pause");
 		Assert.Equal(0, PlayerPrefs.GetInt("notirew", -1));
 		Program.Run("resume");
@@ -225,6 +230,56 @@ public class ShopTests
 		Assert.Equal(100ul, TCDataMgr.playData.GameDiamond);
 		Assert.Equal(1, Singleton<TCDataMgr>.Instance.shopDataWList[1][1].BuyCount);
 		Program.Run("quit");
+		Assert.Equal(0, EngineLoop.ExceptionCount);
+	}
+
+	[Fact]
+	public void TheCashItemStaysUnpaidThroughTheStartsClickAndTheAdCallback()
+	{
+		GameProcess.Run(typeof(ShopTests), nameof(CashItemByOtherPaths), GameProcess.NewSave());
+	}
+
+	static void CashItemByOtherPaths(string save)
+	{
+		Program.Start(save);
+		Assert.Throws<System.ArgumentException>(() => Program.Run("click ShopMgr GetItem 1 1"));    // not a button
+		Program.Run("click ShopMgr ShopAdsComplete 1 1");
+		Assert.Equal(0ul, TCDataMgr.playData.GameDiamond);
+		Assert.Equal(0, Singleton<TCDataMgr>.Instance.shopDataWList[1][1].BuyCount);
+		Program.Run("click ShopMgr ShopAdsComplete 1 0");    // the diamond ad is given
+		Assert.Equal(5ul, TCDataMgr.playData.GameDiamond);
+		Assert.Equal(0, EngineLoop.ExceptionCount);
+	}
+
+	[Fact]
+	public void AToasterTapWhileBothFairiesFlyShowsAndPaysTheToastersReward()
+	{
+		GameProcess.Run(typeof(ShopTests), nameof(TapToasterWhileBothFly), GameProcess.NewSave());
+	}
+
+	static void TapToasterWhileBothFly(string save)
+	{
+		Program.Start(save);
+		var fairy = SceneBuilder.Get<FairyMgr>();
+		var toaster = SceneBuilder.Get<FairyFakeMgr>();
+		Singleton<TCDataMgr>.Instance.skillDataList[2].UseCount = 1;
+		fairy.fFairyAppearFirstMin = fairy.fFairyAppearFirstMax = fairy.fFairyAppearMin = fairy.fFairyAppearMax = 1;
+		toaster.fFairyAppearMin = toaster.fFairyAppearMax = 1;
+		Random.InitState(3);    // the toaster draws gold
+		fairy.ResetFairy();
+		toaster.ResetFairy();
+		for (int i = 0; i < 30 && !(fairy.ptcTrace.isPlaying && toaster.ptcTrace.isPlaying); i++)
+			Program.Run("wait 1");
+		Assert.True(fairy.ptcTrace.isPlaying && toaster.ptcTrace.isPlaying);
+		Program.Run("click FairyFakeMgr OnTouchFairy");
+		Assert.Equal(0, Field<int>(toaster, "iSelectedReward"));
+		Assert.Equal("1.5K", UI.lblFairyReward.text);
+		Assert.Equal("1.5K", UI.lblFairyRewardAds.text);    // no ad bonus
+		Program.Run("click UIGame BtnFairyNoPressed");
+		Assert.Equal("1.5K", TCDataMgr.playData.GameMoney.ToStringFormat());
+		Assert.Equal(0ul, TCDataMgr.playData.GameDiamond);
+		Assert.Equal("1.5K", UI.lblFairyR.text);
+		Assert.True(fairy.ptcTrace.isPlaying);    // the diamond fairy flies on
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}
 
