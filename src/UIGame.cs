@@ -226,7 +226,7 @@ public class UIGame : MonoBehaviour
 	public void SetGameMoney()
 	{
 		lblGameMoney.text = TCDataMgr.playData.GameMoney.ToStringFormat();
-		cmpCharMgr.SetCurCAbilInfoLite();
+		cmpCharMgr.CheckCharBadge();
 		cmpManageMgr.ReInitItems();
 		cmpManageMgr.CheckNewMS();
 	}
