@@ -744,7 +744,7 @@ public class CardMgr : MonoBehaviour
 				arTrfCardFood[iCurPageFood].gameObject.SetActive(true);
 				
 				//popup label에 card page 이동 처리
-				if (cmpUIGame.GetCurPanel() != (int)UIGame.panelIndex.Card)
+				if (cmpUIGame.GetCurPanel() != (int)UIGame.panelIndex.Card || iCurTab.Equals(Index_Food))
 				{
 					lblCardMenu.text = string.Format(LocalizationText.GetText("card_menucook"), (iCurPageFood + 1));
 					lblCardHave.text = string.Format(LocalizationText.GetText("card_have"),

@@ -66,9 +66,8 @@ public class CertMgr : MonoBehaviour
 			pasvItemList[i].ChangeLanguage();
 			pasvItemList[i].SetName(LocalizationText.GetText(Singleton<TCDataMgr>.Instance.pasvDataList[i].Name));
 			pasvItemList[i].SetOpenLv(Singleton<TCDataMgr>.Instance.pasvDataList[i].OpenLv);
-			// Unlike CreateItems this does not clamp Level-1 at zero, so a locked skill shows
-			// BaseEfc minus AddEfc.
-			string sefc = string.Format("{0}", (Singleton<TCDataMgr>.Instance.pasvDataList[i].BaseEfc + Singleton<TCDataMgr>.Instance.pasvDataList[i].AddEfc * (Singleton<TCDataMgr>.Instance.pasvDataList[i].Level - 1)) / 10f);
+			// As in CreateItems, a locked skill (level 0) shows its level 1 effect.
+			string sefc = string.Format("{0}", (Singleton<TCDataMgr>.Instance.pasvDataList[i].BaseEfc + Singleton<TCDataMgr>.Instance.pasvDataList[i].AddEfc * Mathf.Max(0, Singleton<TCDataMgr>.Instance.pasvDataList[i].Level - 1)) / 10f);
 			pasvItemList[i].SetDesc(string.Format(LocalizationText.GetText(Singleton<TCDataMgr>.Instance.pasvDataList[i].Desc), sefc));
 			pasvItemList[i].SetLevel(Singleton<TCDataMgr>.Instance.pasvDataList[i].Level);
 		}

@@ -122,7 +122,8 @@ public class CharMgr : MonoBehaviour
 			biLevelUpPrice100 = GetMultiLvUpPrice(TCDataMgr.playData.CharLevel, 100);
 		}
 		SetLvUpPrice();
-		SetLvUpAvail(TCDataMgr.playData.GameMoney >= biLevelUpPrice);
+		SetLvUpAvail(TCDataMgr.playData.GameMoney >= biLevelUpPrice, bMultiLvOpen && TCDataMgr.playData.GameMoney >= biLevelUpPrice10,
+		             bMultiLvOpen && TCDataMgr.playData.GameMoney >= biLevelUpPrice100);
 	}
 
 	public void SetMoveToFirst()
@@ -375,10 +376,9 @@ public class CharMgr : MonoBehaviour
 	/// </summary>
 	protected BigInteger GetMultiLvUpPrice(int ibeflv, int iaddlv)
 	{
-		// The first term is CurCPrice without the TPriceMgr percentage, while the later terms are
-		// scaled.
-		BigInteger bireturn = TCDataMgr.playData.CurCPrice;
-		BigInteger bitemp = bireturn;
+		// Every term, the first one too, is scaled by the TPriceMgr percentage.
+		BigInteger bitemp = TCDataMgr.playData.CurCPrice;
+		BigInteger bireturn = BigInteger.MultiplyFloat(bitemp, Singleton<TPriceMgr>.Instance.GetTotalPercent());
 		int ialv = ibeflv + 1;
 		for(int i = 1; i < iaddlv; i++)
 		{

@@ -864,6 +864,8 @@ public class ConnectDBMgr : MonoBehaviour {
             if (query.Count > 0) {
                 return query[0].GetShort;
             }
+        } else {
+            return TCDataMgr.curAttendData.GetShort;
         }
 
         return false;
@@ -880,6 +882,8 @@ public class ConnectDBMgr : MonoBehaviour {
             if (query.Count > 0) {
                 return query[0].GetLong;
             }
+        } else {
+            return TCDataMgr.curAttendData.GetLong;
         }
 
         return false;

@@ -131,18 +131,21 @@ public class CookMgr : MonoBehaviour
 	
 	protected IEnumerator	UpdateBossTime()
 	{
+		float	ftime	= Time.time;
 		while(true)
 		{
 			yield return new WaitForSeconds(0.04f);
+			float	fdelta	= Time.time - ftime;
+			ftime			= Time.time;
 			
-			if (!bSubBossCook)
+			// A cleared dish waits for its reward with the timer held.
+			if (!bSubBossCook || TCDataMgr.playData.CookLeftHP.IsZero)
 			{
 				continue;
 			}
 			
-			// The timer subtracts the nominal wait each tick, not real elapsed time, so it can
-			// drift from wall time when frames run long.
-			fBossTime		-= 0.04f;
+			// The timer subtracts the time that really passed since the last tick.
+			fBossTime		-= fdelta;
 			if (fBossTime <= 0)
 			{
 				// Reaching zero lowers the level and calls BeginCook(-1), which clears

@@ -110,8 +110,7 @@ public class MPriceMgr : Singleton<MPriceMgr> {
         arFTotalPercent [itemindex] = fpercent;
 
         if (cmpManageMgr != null) {
-            // Refreshes the slot through ReInitBonus, not ReInitPrice as the full recompute does.
-            cmpManageMgr.ReInitBonus (itemindex);
+            cmpManageMgr.ReInitPrice ();
         }
     }
 

@@ -354,8 +354,8 @@ public class ManageMgr : MonoBehaviour {
 			} else {
 				msItemList[i].SetLevelUpBtn(blunlockprice, false, false);
 				msItemList[i].SetPrice(biMSPriceList[i].ToStringFormat(), "0", "0");
+				msItemList[i].CloseMultiLv();
 			}
-			msItemList[i].CloseMultiLv();
 			msItemList[i].SetBadge(blunlockprice);
 			// The tutorial sub-step is refreshed once per pass, on the first row.
 			if (i.Equals(0)) {

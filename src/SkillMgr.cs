@@ -676,13 +676,12 @@ public class SkillMgr : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sums the next iaddlv level prices. The first term is CurPrice as stored and later terms get
-	/// the SPriceMgr percent. With CurPrice 100, MulPrice 2, percent 1 and iaddlv 3 it gives 100 +
-	/// 200 + 400 = 700.
+	/// Sums the next iaddlv level prices, each with the SPriceMgr percent. With CurPrice 100,
+	/// MulPrice 2, percent 1 and iaddlv 3 it gives 100 + 200 + 400 = 700.
 	/// </summary>
 	protected BigInteger GetMultiLvUpPrice(int index, int iaddlv) {
 		BigInteger biPrice = Singleton<TCDataMgr>.Instance.skillDataList[index].CurPrice;
-		BigInteger biTotalPrice = biPrice;
+		BigInteger biTotalPrice = BigInteger.MultiplyFloat(biPrice, Singleton<SPriceMgr>.Instance.GetTotalPercent());
 
 		for(int i=1; i<iaddlv; ++i) { 
 			biPrice = BigInteger.MultiplyFloat(biPrice, Singleton<TCDataMgr>.Instance.skillDataList[index].MulPrice);

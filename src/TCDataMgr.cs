@@ -245,6 +245,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         ResetAllValuemgr();
         iAllCard = 0;
         iAllCustom = 0;
+        iCardAllCount = 0;
 
         playData = cmpConnectDBMgr.GetPlayData();
         customizeData = cmpConnectDBMgr.GetCustomizeData();
@@ -1596,6 +1597,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
             prestigeDataList = null;
         }
         prestigeDataList = new List<TapChefDataFormat.sPrestigeData>();
+        iPrsEffectList.Clear();
 
         List<PrestigeData> prestigeAList = cmpConnectDBMgr.GetPrestigeData();
         List<PrestigeData> prestigeList = new List<PrestigeData>();
@@ -2480,7 +2482,6 @@ public class TCDataMgr : Singleton<TCDataMgr>
             }
             if (cardData.IHave.Equals(2))
             {
-                // iCardAllCount is not reset, so this keeps adding across reloads.
                 ++iCardCount;
                 ++iCardAllCount;
             }
@@ -2986,7 +2987,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         List<CardFoodData> cardFoodDataAList = cmpConnectDBMgr.GetCardFoodData();
         List<CardFoodData> cardFoodDataList = new List<CardFoodData>();
 
-        // Rebuilt on every load, while iCardAllCount keeps growing.
+        // Rebuilt on every load.
         iCardFoodCountList = new List<int>();
 
         TextAsset textAsset = Resources.Load<TextAsset>(PATH_XML + "CardFoodData");

@@ -127,11 +127,21 @@ public class CookingTests
 		Program.Run("click CharMgr BtnLevelUpPressed");
 		Assert.True(charMgr.goGroupLvUp.activeSelf);
 
-		BigInteger spent = TCDataMgr.playData.UseMoney;
-		string price10 = charMgr.lblLvUp10.text;
+		// with a chef price discount, ×10 costs the next ten level prices, each one discounted
+		TCDataMgr.playData.GamePrestige = 100;
+		Program.Run("click PrestigeMgr UpgradePrestigeItem 3");
+		float percent = Singleton<TPriceMgr>.Instance.GetTotalPercent();
+		BigInteger price = TCDataMgr.playData.CurCPrice, cost = 0;
+		for (int lv = 4; lv < 14; lv++)
+		{
+			cost += BigInteger.MultiplyFloat(price, percent);
+			price = Singleton<TCDataMgr>.Instance.CalcOrgCPrice(lv, lv + 1, price);
+		}
+		Assert.Equal(cost.ToStringFormat(), charMgr.lblLvUp10.text);
+		TCDataMgr.playData.GameMoney = cost;
 		Program.Run("click CharMgr BtnLv10Pressed");
 		Assert.Equal(14, TCDataMgr.playData.CharLevel);
-		Assert.Equal(price10, (TCDataMgr.playData.UseMoney - spent).ToStringFormat());
+		Assert.True(TCDataMgr.playData.GameMoney.IsZero);
 
 		Program.Run("wait 2.5");
 		Assert.False(charMgr.goGroupLvUp.activeSelf);
@@ -157,7 +167,7 @@ public class CookingTests
 		Assert.True(cookMgr.goBossTime.activeSelf);
 		Assert.False(cookMgr.goBtnBossRetry.activeSelf);
 
-		// the bar counts 0.04 for each of its 0.04 s waits, which take a frame of 0.05 s
+		// left alone, the 30 s bar runs out
 		Program.Run("wait 40");
 		Assert.Equal(19, TCDataMgr.playData.CookLevel);
 		Assert.False(cookMgr.goBossTime.activeSelf);
@@ -167,6 +177,14 @@ public class CookingTests
 		Assert.Equal(20, TCDataMgr.playData.CookLevel);
 		Assert.True(cookMgr.goBossTime.activeSelf);
 		Assert.Equal("30.00", cookMgr.lblBossTime.text);
+
+		// cleared in its last 0.2 s, the dish is won before its reward comes
+		Program.Run("wait 29.85");
+		TCDataMgr.playData.CookLeftHP = 1;
+		Program.Run("tap 1");
+		Program.Run("wait 1");
+		Assert.Equal(21, TCDataMgr.playData.CookLevel);
+		Assert.False(cookMgr.goBtnBossRetry.activeSelf);
 		Program.Run("quit");
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}

@@ -58,6 +58,13 @@ public class ProgressTests
 		Program.Run("click CardMgr BtnSelectTabItem 1");
 		Program.Run("click CardMgr BtnRightPressed");
 		Assert.Contains("CardMgr/lblCardMenu: Dish cards: step 2\n", Program.Run("screen"));
+
+		// a second full load counts the owned cards and the prestige effects once
+		ulong cards = Data.iCardAllCount;
+		Data.ResetCheckLoad();
+		Data.SetDBMgr(SceneBuilder.Get<ConnectDBMgr>(), SceneBuilder.Get<CardMgr>());
+		Assert.Equal(cards, Data.iCardAllCount);
+		Assert.Equal(Data.prestigeDataList.Count, Data.iPrsEffectList.Count);
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 		Program.Run("quit");
 	}

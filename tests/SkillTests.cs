@@ -58,11 +58,21 @@ public class SkillTests
 			Program.Run("click SkillItem BtnUpgradePressed");
 		Assert.True(item.goGroupLvUp.activeSelf);
 
-		BigInteger spent = TCDataMgr.playData.UseMoney;
-		string price10 = item.lblLvUp10.text;
+		// with a skill price discount, ×10 costs the next ten level prices, each one discounted
+		TCDataMgr.playData.GamePrestige = 100;
+		Program.Run("click PrestigeMgr UpgradePrestigeItem 8");
+		var skill = Singleton<TCDataMgr>.Instance.skillDataList[0];
+		BigInteger price = skill.CurPrice, cost = 0;
+		for (int i = 0; i < 10; i++)
+		{
+			cost += BigInteger.MultiplyFloat(price, Singleton<SPriceMgr>.Instance.GetTotalPercent());
+			price = BigInteger.MultiplyFloat(price, skill.MulPrice);
+		}
+		Assert.Equal(cost.ToStringFormat(), item.lblLvUp10.text);
+		TCDataMgr.playData.GameMoney = cost;
 		Program.Run("click SkillItem BtnUpgrade10Pressed");
 		Assert.Equal(14, Singleton<TCDataMgr>.Instance.skillDataList[0].Level);
-		Assert.Equal(price10, (TCDataMgr.playData.UseMoney - spent).ToStringFormat());
+		Assert.True(TCDataMgr.playData.GameMoney.IsZero);
 		Program.Run("quit");
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}
