@@ -39,10 +39,20 @@ public class AdmobManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clearing the static makes GetAdsAvailable reinitialise through a new instance.
+	/// Clearing the statics makes GetAdsAvailable reinitialise through a new instance, which then
+	/// adds its own handlers in place of this one's.
 	/// </summary>
 	void OnDestroy()
 	{
+		if (rewardBasedVideo != null && rewardBasedEventHandlersSet) {
+			rewardBasedVideo.OnAdLoaded -= OnAdLoaded;
+			rewardBasedVideo.OnAdFailedToLoad -= OnAdFailedToLoad;
+			rewardBasedVideo.OnAdOpening -= OnAdOpening;
+			rewardBasedVideo.OnAdRewarded -= OnAdRewarded;
+			rewardBasedVideo.OnAdClosed -= OnAdClosed;
+			rewardBasedVideo.OnAdLeavingApplication -= AdLeavingApplication;
+		}
+		rewardBasedEventHandlersSet = false;
 		rewardBasedVideo = null;
 	}
 

@@ -576,8 +576,9 @@ public class CharacterFSM : MonoBehaviour {
 		// The current state is read back from the animators, not from the fields, so it reflects
 		// what is actually showing.
 		bool bsamestate		= animSelf.GetInteger("iState").Equals((int)state);
-		// True when the burner's boost flag already matches the requested one.
-		bool bsameburn		= animBurn.GetInteger ("iState").Equals ((int)eBurnState.boost).Equals (bbooster);
+		// True when the burner's boost flag already matches the one this state takes; finish
+		// never boosts.
+		bool bsameburn		= animBurn.GetInteger ("iState").Equals ((int)eBurnState.boost).Equals (bbooster && !state.Equals(eCharState.finish));
 		
 		// 같은 상태일 경우 패스 //
 		if(bsamestate && bsameburn){

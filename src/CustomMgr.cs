@@ -131,7 +131,7 @@ public class CustomMgr : MonoBehaviour
         }
 
         //character
-        iSelectedItemC = TCDataMgr.customizeData.ModuleC;
+        iSelectedItemC = NumToIndex(CT.COMP, TCDataMgr.customizeData.ModuleC);
         iUsedItemC = iSelectedItemC;
         bOpenC = false;
         
@@ -488,7 +488,7 @@ public class CustomMgr : MonoBehaviour
         else
         {
             cmpCharVisible.SetModuleAll(arStrUsedPathC);
-            int charIndex = iSelectedItemC;
+            int charIndex = iUsedItemC;
             Color skinCol = new Color(Singleton<TCDataMgr>.Instance.customCDataList[charIndex].ISkinRed / 255f,
                 Singleton<TCDataMgr>.Instance.customCDataList[charIndex].ISkinGreen / 255f,
                 Singleton<TCDataMgr>.Instance.customCDataList[charIndex].ISkinBlue / 255f);
@@ -592,9 +592,7 @@ public class CustomMgr : MonoBehaviour
                 cmpMDCItemList[iSelectedItemC].SetItemSelected(true);
                 cmpCharCIcon.SetModuleAll(arStrSelectedPath);
                 cmpCharCIcon.ChangeSkinColor(TCDataMgr.customizeData.SkinColor);
-                // SET_CHAR.CUSTOMIZE is compared with a list index here. That only holds if the
-                // index of the custom entry equals its ID.
-                if (iSelectedItemC.Equals(SET_CHAR.CUSTOMIZE))
+                if (IndexToNum(CT.COMP, iSelectedItemC).Equals(SET_CHAR.CUSTOMIZE))
                 {
                     ChangeModuleC(null);
                 }
@@ -992,7 +990,7 @@ public class CustomMgr : MonoBehaviour
 
             // The index is turned back into the stored ID before it is saved.
             TCDataMgr.customizeData.ModuleC = IndexToNum(CT.COMP, iUsedItemC);
-            if (iUsedItemC.Equals(SET_CHAR.CUSTOMIZE))
+            if (TCDataMgr.customizeData.ModuleC.Equals(SET_CHAR.CUSTOMIZE))
             {
                 cmpCharacterFSM.SetModuleAll(arStrUsedPath);
                 cmpCharacterFSM.ChangeSkinColor(TCDataMgr.customizeData.SkinColor);
@@ -1057,7 +1055,7 @@ public class CustomMgr : MonoBehaviour
             string[] arpath = null;
             // The custom entry shows the player's own parts through ChangeModuleC(null). Every
             // other character uses its six fixed part paths.
-            if (!iSelectedItemC.Equals(SET_CHAR.CUSTOMIZE))
+            if (!IndexToNum(CT.COMP, iSelectedItemC).Equals(SET_CHAR.CUSTOMIZE))
             {
                 arpath = new string[6];
                 arpath[CT.HAIR] = Singleton<StringCombineMgr>.Instance.CombineModulePath(CT.HAIR + 1, Singleton<TCDataMgr>.Instance.customCDataList[index].Hair);

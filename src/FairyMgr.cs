@@ -233,6 +233,8 @@ public class FairyMgr : MonoBehaviour
 		asFairy.Stop();
 		trfFairy.position = v3Invisible;
 		
+		iMoveCount = 0;
+		
 		iCurReward = -1;
 	}
 	

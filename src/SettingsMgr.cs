@@ -243,7 +243,7 @@ public class SettingsMgr : MonoBehaviour {
 	// 시스템 언어 확인
 	protected int GetSystemLanguage() {
 		int iLang = 0;
-		// Any device language without a case, Japanese included, falls back to English.
+		// Any device language without a case falls back to English.
 		switch(Application.systemLanguage) {
 		case SystemLanguage.Korean :
 			iLang = LANG_KO;
@@ -265,6 +265,9 @@ public class SettingsMgr : MonoBehaviour {
 			break;
         case SystemLanguage.Italian :
             iLang = LANG_IT;
+            break;
+        case SystemLanguage.Japanese :
+            iLang = LANG_JA;
             break;
 		case SystemLanguage.ChineseSimplified :
         // Generic Chinese is treated as Simplified.

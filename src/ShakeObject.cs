@@ -45,8 +45,8 @@ public class ShakeObject : MonoBehaviour
 											OriginalRot.z + Random.Range(-ShakeIntensity, ShakeIntensity) * fRotateBase,
 											OriginalRot.w + Random.Range(-ShakeIntensity, ShakeIntensity) * fRotateBase);
 			ShakeIntensity -= ShakeDecay;
-			// Once the intensity goes below 0, the exact saved position and rotation are put back.
-			if(ShakeIntensity < 0)
+			// Once the intensity reaches 0, the exact saved position and rotation are put back.
+			if(ShakeIntensity <= 0)
 			{
 				Shaking = false;
 				trfSelf.position = OriginalPos;

@@ -112,6 +112,7 @@ public class TapChefPluginMgr : MonoBehaviour
         {
             AndroidJavaObject arrObj2 = packageObj.Call<AndroidJavaObject>("get", i);
             string packageName = arrObj2.Get<String>("packageName");
+            arrObj2.Dispose();
 
             if (packageName.CompareTo(bundleID).Equals(0) == true)
             {

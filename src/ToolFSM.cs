@@ -248,8 +248,10 @@ public class ToolFSM : MonoBehaviour {
 			return;
 
 		// A sound-only tool plays sound and never triggers the animation.
-		if( bSoundOnly && asToolTouch!=null && asToolTouch.clip!=null &&!asToolTouch.isPlaying )
-			asToolTouch.Play();
+		if( bSoundOnly ) {
+			if( asToolTouch!=null && asToolTouch.clip!=null &&!asToolTouch.isPlaying )
+				asToolTouch.Play();
+		}
 		else if(bAnim && animTool.runtimeAnimatorController!=null) {
 			animTool.SetTrigger("trgTouch");
 

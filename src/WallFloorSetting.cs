@@ -122,6 +122,8 @@ public class WallFloorSetting : MonoBehaviour {
 						}
 					}
 					trfTileList[iTileRecIndex].position = v3Position;
+					// As in SetPattern, a tile left over once skipped cells exhaust the grid is hidden.
+					trfTileList[iTileRecIndex].gameObject.SetActive(iHeightCtr < sizeHeight);
 					iTileIndex++;
 					fPosX += fBaseWidth * iPosX;
 					if(iTileIndex >= sizeWidth)
