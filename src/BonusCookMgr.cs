@@ -4,7 +4,7 @@ using System.Collections;
 public class BonusCookMgr : MonoBehaviour 
 {
     /// <summary>
-    /// Range.Range with ints excludes the maximum, so the wait is always exactly 1200 seconds, i.e.
+    /// Random.Range with ints excludes the maximum, so the wait is always exactly 1200 seconds, i.e.
     /// twenty minutes.
     /// </summary>
     public const int TIME_MIN = 1200;
