@@ -156,9 +156,7 @@ public class CCRateMgr : Singleton<CCRateMgr>
     /// </summary>
     public bool GetIsCritical()
     {
-        int iran = Random.Range(0, iRateTotal);
-
-        return (iran < GetTotalPoint());
+        return (Random.Range(0, iRateTotal) < GetTotalPoint());
     }
 
     public bool GetIncNow()
