@@ -67,39 +67,39 @@ public class SettingsReadMgr : MonoBehaviour
 		switch(Application.systemLanguage)
 		{
 			case SystemLanguage.Korean:
-				ilang = 1;
+				ilang = SettingsMgr.LANG_KO;
 				break;
 			case SystemLanguage.Spanish:
-				ilang = 2;
+				ilang = SettingsMgr.LANG_ES;
 				break;
 			case SystemLanguage.Portuguese:
-				ilang = 3;
+				ilang = SettingsMgr.LANG_PT;
 				break;
 			case SystemLanguage.German:
-				ilang = 4;
+				ilang = SettingsMgr.LANG_DE;
 				break;
 			case SystemLanguage.French:
-				ilang = 5;
+				ilang = SettingsMgr.LANG_FR;
 				break;
 			case SystemLanguage.Russian:
-				ilang = 6;
+				ilang = SettingsMgr.LANG_RU;
 				break;
 			case SystemLanguage.Italian:
-				ilang = 7;
+				ilang = SettingsMgr.LANG_IT;
 				break;
 			// Both Chinese and ChineseSimplified map to the same index.
 			case SystemLanguage.ChineseSimplified:
 			case SystemLanguage.Chinese:
-				ilang = 9;
+				ilang = SettingsMgr.LANG_CN;
 				break;
 			case SystemLanguage.ChineseTraditional:
-				ilang = 10;
+				ilang = SettingsMgr.LANG_TW;
 				break;
 			case SystemLanguage.Indonesian:
-				ilang = 11;
+				ilang = SettingsMgr.LANG_IN;
 				break;
 			default:
-				ilang = 0;
+				ilang = SettingsMgr.LANG_EN;
 				break;
 		}
 
