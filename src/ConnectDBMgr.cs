@@ -595,16 +595,16 @@ public class ConnectDBMgr : MonoBehaviour {
     /// </summary>
     public void ReinitLeftTimeData() {
         string strQuery = "SELECT * FROM LeftTimeData WHERE TYPE = ?";
-        List<LeftTimeData> cookLeftTimeList = dbMgr.Query<LeftTimeData>(strQuery, 4);
+        List<LeftTimeData> boostLeftTimeList = dbMgr.Query<LeftTimeData>(strQuery, 4);
         strQuery = "DELETE FROM LeftTimeData";
         dbMgr.Execute(strQuery);
 
         List<LeftTimeData> leftTimeDataList = NewLTDataList();
 
         dbMgr.InsertAll(leftTimeDataList);
-        if (cookLeftTimeList != null && cookLeftTimeList.Count > 0) {
-            for (int i = 0; i < cookLeftTimeList.Count; ++i) {
-                dbMgr.UpdateTable(cookLeftTimeList[i]);
+        if (boostLeftTimeList != null && boostLeftTimeList.Count > 0) {
+            for (int i = 0; i < boostLeftTimeList.Count; ++i) {
+                dbMgr.UpdateTable(boostLeftTimeList[i]);
             }
         }
     }
