@@ -739,9 +739,9 @@ public class ConnectDBMgr : MonoBehaviour {
             ", ConnectCount, AttendGrade, AttendCount, AttendContCount, AttendGet",
             " FROM PlayData");
         var query = dbMgr.Query<PlayData>(strQuery)[0];
-        bool bChange = query == null;
+        bool bInsert = query == null;
 
-        if (bChange) {
+        if (bInsert) {
             query = new PlayData();
             query.ID = 1;
         }
@@ -792,7 +792,7 @@ public class ConnectDBMgr : MonoBehaviour {
         query.AttendContCount = playData.AttendContCount; // 연속 참여
         query.AttendGet = playData.AttendGet;
 
-        if (bChange) {
+        if (bInsert) {
             dbMgr.Insert(query);
         } else {
             dbMgr.UpdateTable(query);
