@@ -1161,7 +1161,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
 
         XmlNodeList layerNodeList = xmlDoc.SelectNodes("ROOT/DATA");
         int beftype = -1;
-        int afttype = -1;
+        int findex = -1;
         for (int i = 0; i < layerNodeList.Count; ++i)
         {
             TapChefDataFormat.sKitchenData kitchenData = new TapChefDataFormat.sKitchenData();
@@ -1175,14 +1175,14 @@ public class TCDataMgr : Singleton<TCDataMgr>
             kitchenData.SubType = int.Parse(layerNodeList[i].SelectSingleNode("SubType").InnerText);
             kitchenData.EfcValue = int.Parse(layerNodeList[i].SelectSingleNode("EfcValue").InnerText);
 
-            // afttype is the merge cursor into the database rows, not a type. Unlike the food
+            // findex is the merge cursor into the database rows. Unlike the food
             // merge, new rows take IHave from the XML, so a table can ship items as already owned.
-            if (afttype < kitchenAList.Count - 1)
+            if (findex < kitchenAList.Count - 1)
             {
-                if (kitchenAList[afttype + 1].ID.Equals(kitchenData.ID))
+                if (kitchenAList[findex + 1].ID.Equals(kitchenData.ID))
                 {
-                    ++afttype;
-                    kitchenData.IHave = kitchenAList[afttype].IHave;
+                    ++findex;
+                    kitchenData.IHave = kitchenAList[findex].IHave;
                 }
                 else
                 {
@@ -1378,7 +1378,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
 
         XmlNodeList layerNodeList = xmlDoc.SelectNodes("ROOT/DATA");
         int beftype = -1;
-        int authype = -1;
+        int findex = -1;
         for (int i = 0; i < layerNodeList.Count; ++i)
         {
             TapChefDataFormat.sShopData shopData = new TapChefDataFormat.sShopData();
@@ -1389,11 +1389,11 @@ public class TCDataMgr : Singleton<TCDataMgr>
             {
                 int id = int.Parse(layerNodeList[i].SelectSingleNode("ID").InnerText);
 
-                if (authype < dataAList.Count - 1)
+                if (findex < dataAList.Count - 1)
                 {
-                    if (dataAList[authype + 1].ID.Equals(id))
+                    if (dataAList[findex + 1].ID.Equals(id))
                     {
-                        ++authype;
+                        ++findex;
                     }
                     else
                     {
@@ -1444,12 +1444,12 @@ public class TCDataMgr : Singleton<TCDataMgr>
             shopData.BuyPriceKO = int.Parse( layerNodeList[i].SelectSingleNode("BuyPriceKO").InnerText );
             shopData.ItemCount = int.Parse(layerNodeList[i].SelectSingleNode("ItemCount").InnerText);
 
-            if (authype < dataAList.Count - 1)
+            if (findex < dataAList.Count - 1)
             {
-                if (dataAList[authype + 1].ID.Equals(shopData.ID))
+                if (dataAList[findex + 1].ID.Equals(shopData.ID))
                 {
-                    ++authype;
-                    shopData.BuyCount = dataAList[authype].BuyCount;
+                    ++findex;
+                    shopData.BuyCount = dataAList[findex].BuyCount;
                 }
                 else
                 {
@@ -1902,7 +1902,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         // Adds the row count minus one to iAllCustom. LoadCustomCData adds in the same way.
         iAllCustom += layerNodeList.Count - 1;
         int beftype = -1;
-        int afttype = -1;
+        int findex = -1;
         for (int i = 0; i < layerNodeList.Count; ++i)
         {
             TapChefDataFormat.sCustomPData customPData = new TapChefDataFormat.sCustomPData();
@@ -1918,12 +1918,12 @@ public class TCDataMgr : Singleton<TCDataMgr>
             customPData.EfcValue = int.Parse(layerNodeList[i].SelectSingleNode("EfcValue").InnerText);
             customPData.BuyPrice = ulong.Parse(layerNodeList[i].SelectSingleNode("BuyPrice").InnerText);
 
-            if (afttype < customPAList.Count - 1)
+            if (findex < customPAList.Count - 1)
             {
-                if (customPAList[afttype + 1].ID.Equals(customPData.ID))
+                if (customPAList[findex + 1].ID.Equals(customPData.ID))
                 {
-                    ++afttype;
-                    customPData.IHave = customPAList[afttype].IHave;
+                    ++findex;
+                    customPData.IHave = customPAList[findex].IHave;
                 }
                 else
                 {
@@ -2997,7 +2997,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         XmlNodeList layerNodeList = xmlDoc.SelectNodes("ROOT/DATA");
         iAllCard += layerNodeList.Count;
         int beftype = -1;
-        int afttype = -1;
+        int findex = -1;
         for (int i = 0; i < layerNodeList.Count; ++i)
         {
             TapChefDataFormat.sCardFoodData cardFoodData = new TapChefDataFormat.sCardFoodData();
@@ -3022,12 +3022,12 @@ public class TCDataMgr : Singleton<TCDataMgr>
             cardFoodData.CondType2 = int.Parse(layerNodeList[i].SelectSingleNode("CondType2").InnerText);
             cardFoodData.CondValue2 = int.Parse(layerNodeList[i].SelectSingleNode("CondValue2").InnerText);
 
-            if (afttype < cardFoodDataAList.Count - 1)
+            if (findex < cardFoodDataAList.Count - 1)
             {
-                if (cardFoodDataAList[afttype + 1].ID.Equals(cardFoodData.ID))
+                if (cardFoodDataAList[findex + 1].ID.Equals(cardFoodData.ID))
                 {
-                    ++afttype;
-                    cardFoodData.IHave = cardFoodDataAList[afttype].IHave;
+                    ++findex;
+                    cardFoodData.IHave = cardFoodDataAList[findex].IHave;
                 }
                 else
                 {
