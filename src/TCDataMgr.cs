@@ -597,41 +597,41 @@ public class TCDataMgr : Singleton<TCDataMgr>
         int findex = -1;
         for (int i = 0; i < layerNodeList.Count; ++i)
         {
-            TapChefDataFormat.sNotiRewData dataData = new TapChefDataFormat.sNotiRewData();
+            TapChefDataFormat.sNotiRewData notiRewData = new TapChefDataFormat.sNotiRewData();
 
-            dataData.ID = int.Parse(layerNodeList[i].SelectSingleNode("ID").InnerText);
-            dataData.Path = layerNodeList[i].SelectSingleNode("Path").InnerText;
-            dataData.Desc = layerNodeList[i].SelectSingleNode("Desc").InnerText;
-            dataData.RewType = int.Parse(layerNodeList[i].SelectSingleNode("RewType").InnerText);
-            dataData.RewCntS = int.Parse(layerNodeList[i].SelectSingleNode("RewCntS").InnerText);
-            dataData.RewCntL = int.Parse(layerNodeList[i].SelectSingleNode("RewCntL").InnerText);
+            notiRewData.ID = int.Parse(layerNodeList[i].SelectSingleNode("ID").InnerText);
+            notiRewData.Path = layerNodeList[i].SelectSingleNode("Path").InnerText;
+            notiRewData.Desc = layerNodeList[i].SelectSingleNode("Desc").InnerText;
+            notiRewData.RewType = int.Parse(layerNodeList[i].SelectSingleNode("RewType").InnerText);
+            notiRewData.RewCntS = int.Parse(layerNodeList[i].SelectSingleNode("RewCntS").InnerText);
+            notiRewData.RewCntL = int.Parse(layerNodeList[i].SelectSingleNode("RewCntL").InnerText);
 
             if (findex < dataAList.Count - 1)
             {
-                if (dataAList[findex + 1].ID.Equals(dataData.ID))
+                if (dataAList[findex + 1].ID.Equals(notiRewData.ID))
                 {
                     ++findex;
-                    dataData.ICount = dataAList[findex].ICount;
+                    notiRewData.ICount = dataAList[findex].ICount;
                 }
                 else
                 {
                     NotiRewData newdata = new NotiRewData();
-                    newdata.ID = dataData.ID;
+                    newdata.ID = notiRewData.ID;
                     newdata.ICount = 0;
                     dataList.Add(newdata);
-                    dataData.ICount = newdata.ICount;
+                    notiRewData.ICount = newdata.ICount;
                 }
             }
             else
             {
                 NotiRewData newdata = new NotiRewData();
-                newdata.ID = dataData.ID;
+                newdata.ID = notiRewData.ID;
                 newdata.ICount = 0;
                 dataList.Add(newdata);
-                dataData.ICount = newdata.ICount;
+                notiRewData.ICount = newdata.ICount;
             }
 
-            notiRewDataList.Add(dataData);
+            notiRewDataList.Add(notiRewData);
         }
         if (false == dataList.Count.Equals(0))
         {
@@ -2001,55 +2001,55 @@ public class TCDataMgr : Singleton<TCDataMgr>
         int findex = -1;
         for (int i = 0; i < layerNodeList.Count; ++i)
         {
-            TapChefDataFormat.sCustomCData customPData = new TapChefDataFormat.sCustomCData();
+            TapChefDataFormat.sCustomCData customCData = new TapChefDataFormat.sCustomCData();
 
-            customPData.ID = int.Parse(layerNodeList[i].SelectSingleNode("ID").InnerText);
-            customPData.Path = layerNodeList[i].SelectSingleNode("Path").InnerText;
-            customPData.Name = layerNodeList[i].SelectSingleNode("Name").InnerText;
-            customPData.SortOrder = int.Parse(layerNodeList[i].SelectSingleNode("SortOrder").InnerText);
-            customPData.EfcType = int.Parse(layerNodeList[i].SelectSingleNode("EfcType").InnerText);
-            customPData.SubType = int.Parse(layerNodeList[i].SelectSingleNode("SubType").InnerText);
-            customPData.EfcValue = int.Parse(layerNodeList[i].SelectSingleNode("EfcValue").InnerText);
-            customPData.BuyPrice = ulong.Parse(layerNodeList[i].SelectSingleNode("BuyPrice").InnerText);
-            customPData.Hair = layerNodeList[i].SelectSingleNode("Hair").InnerText;
-            customPData.Eyes = layerNodeList[i].SelectSingleNode("Eyes").InnerText;
-            customPData.Mouth = layerNodeList[i].SelectSingleNode("Mouth").InnerText;
-            customPData.Body = layerNodeList[i].SelectSingleNode("Body").InnerText;
-            customPData.Acc = layerNodeList[i].SelectSingleNode("Acc").InnerText;
-            customPData.Tools = layerNodeList[i].SelectSingleNode("Tools").InnerText;
-            customPData.ISkinRed = int.Parse(layerNodeList[i].SelectSingleNode("ISkinRed").InnerText);
-            customPData.ISkinGreen = int.Parse(layerNodeList[i].SelectSingleNode("ISkinGreen").InnerText);
-            customPData.ISkinBlue = int.Parse(layerNodeList[i].SelectSingleNode("ISkinBlue").InnerText);
-            customPData.ISkinShadowRed = int.Parse(layerNodeList[i].SelectSingleNode("ISkinShadowRed").InnerText);
-            customPData.ISkinShadowGreen = int.Parse(layerNodeList[i].SelectSingleNode("ISkinShadowGreen").InnerText);
-            customPData.ISkinShadowBlue = int.Parse(layerNodeList[i].SelectSingleNode("ISkinShadowBlue").InnerText);
+            customCData.ID = int.Parse(layerNodeList[i].SelectSingleNode("ID").InnerText);
+            customCData.Path = layerNodeList[i].SelectSingleNode("Path").InnerText;
+            customCData.Name = layerNodeList[i].SelectSingleNode("Name").InnerText;
+            customCData.SortOrder = int.Parse(layerNodeList[i].SelectSingleNode("SortOrder").InnerText);
+            customCData.EfcType = int.Parse(layerNodeList[i].SelectSingleNode("EfcType").InnerText);
+            customCData.SubType = int.Parse(layerNodeList[i].SelectSingleNode("SubType").InnerText);
+            customCData.EfcValue = int.Parse(layerNodeList[i].SelectSingleNode("EfcValue").InnerText);
+            customCData.BuyPrice = ulong.Parse(layerNodeList[i].SelectSingleNode("BuyPrice").InnerText);
+            customCData.Hair = layerNodeList[i].SelectSingleNode("Hair").InnerText;
+            customCData.Eyes = layerNodeList[i].SelectSingleNode("Eyes").InnerText;
+            customCData.Mouth = layerNodeList[i].SelectSingleNode("Mouth").InnerText;
+            customCData.Body = layerNodeList[i].SelectSingleNode("Body").InnerText;
+            customCData.Acc = layerNodeList[i].SelectSingleNode("Acc").InnerText;
+            customCData.Tools = layerNodeList[i].SelectSingleNode("Tools").InnerText;
+            customCData.ISkinRed = int.Parse(layerNodeList[i].SelectSingleNode("ISkinRed").InnerText);
+            customCData.ISkinGreen = int.Parse(layerNodeList[i].SelectSingleNode("ISkinGreen").InnerText);
+            customCData.ISkinBlue = int.Parse(layerNodeList[i].SelectSingleNode("ISkinBlue").InnerText);
+            customCData.ISkinShadowRed = int.Parse(layerNodeList[i].SelectSingleNode("ISkinShadowRed").InnerText);
+            customCData.ISkinShadowGreen = int.Parse(layerNodeList[i].SelectSingleNode("ISkinShadowGreen").InnerText);
+            customCData.ISkinShadowBlue = int.Parse(layerNodeList[i].SelectSingleNode("ISkinShadowBlue").InnerText);
 
             if (findex < customCAList.Count - 1)
             {
-                if (customCAList[findex + 1].ID.Equals(customPData.ID))
+                if (customCAList[findex + 1].ID.Equals(customCData.ID))
                 {
                     ++findex;
-                    customPData.IHave = customCAList[findex].IHave;
+                    customCData.IHave = customCAList[findex].IHave;
                 }
                 else
                 {
                     CustomCData newdata = new CustomCData();
-                    customPData.IHave = int.Parse(layerNodeList[i].SelectSingleNode("IHave").InnerText);
-                    newdata.IHave = customPData.IHave;
-                    newdata.ID = customPData.ID;
+                    customCData.IHave = int.Parse(layerNodeList[i].SelectSingleNode("IHave").InnerText);
+                    newdata.IHave = customCData.IHave;
+                    newdata.ID = customCData.ID;
                     customCList.Add(newdata);
                 }
             }
             else
             {
                 CustomCData newdata = new CustomCData();
-                customPData.IHave = int.Parse(layerNodeList[i].SelectSingleNode("IHave").InnerText);
-                newdata.IHave = customPData.IHave;
-                newdata.ID = customPData.ID;
+                customCData.IHave = int.Parse(layerNodeList[i].SelectSingleNode("IHave").InnerText);
+                newdata.IHave = customCData.IHave;
+                newdata.ID = customCData.ID;
                 customCList.Add(newdata);
             }
-            SetModuleBonus(customPData.EfcType, customPData.SubType, customPData.EfcValue, customPData.IHave);
-            customCDataList.Add(customPData);
+            SetModuleBonus(customCData.EfcType, customCData.SubType, customCData.EfcValue, customCData.IHave);
+            customCDataList.Add(customCData);
         }
         customCDataList.Sort(delegate (TapChefDataFormat.sCustomCData x, TapChefDataFormat.sCustomCData y)
         {
