@@ -1584,8 +1584,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
             LoadShopUpgradeData();
         }
 
-        int icurefc = shopUpgradeDataList[0].CurEfc;
-        return icurefc;
+        return shopUpgradeDataList[0].CurEfc;
     }
 
     // prestige data load
@@ -3113,10 +3112,8 @@ public class TCDataMgr : Singleton<TCDataMgr>
             int isub = cardFoodDataWList[i].Count;
             for (int j = 0; j < isub; ++j)
             {
-                bool bcond = false;
                 // Reads foodDataList[j], so no step may hold more rows than there are foods.
-                bcond = (cardFoodDataWList[i][j].CondValue <= foodDataList[j].arCntStep[i]) && !cardFoodDataWList[i][j].IHave.Equals(2);
-                if (bcond)
+                if ((cardFoodDataWList[i][j].CondValue <= foodDataList[j].arCntStep[i]) && !cardFoodDataWList[i][j].IHave.Equals(2))
                 {
                     cardFoodDataWList[i][j].IHave = 2;
                     Singleton<GameMoneyMgr>.Instance.AddPrestige(Global.CARDF_RewPrs[i]);
@@ -3342,9 +3339,8 @@ public class TCDataMgr : Singleton<TCDataMgr>
         }
 
         BigInteger bi100 = new BigInteger("100");
-        BigInteger biceff = bi100 + (BigInteger.MultiplyFloat(bi100 * inextlv, 2.20001f));
 
-        return biceff;
+        return bi100 + (BigInteger.MultiplyFloat(bi100 * inextlv, 2.20001f));
     }
 
     /// <summary>
@@ -3358,9 +3354,8 @@ public class TCDataMgr : Singleton<TCDataMgr>
         }
 
         BigInteger mulnext = new BigInteger("1500") * inextlv;
-        BigInteger biprod = bibefvalue + BigInteger.MultiplyFloat( mulnext, 2.50001f);
 
-        return biprod;
+        return bibefvalue + BigInteger.MultiplyFloat( mulnext, 2.50001f);
     }
 
     /// <summary>
@@ -3396,8 +3391,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         }
 
         BigInteger mulnext = new BigInteger("1500") * inextlv;
-        BigInteger biprod = bibefvalue + BigInteger.MultiplyFloat(mulnext, 0.20001f);
 
-        return biprod;
+        return bibefvalue + BigInteger.MultiplyFloat(mulnext, 0.20001f);
     }
 }
