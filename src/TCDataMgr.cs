@@ -1251,7 +1251,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
                     case 8:
                         ++iAllKitchen;
                         ++iKitchenAllList[beftype];
-                        if (kitchenData.IHave.Equals(2))
+                        if (kitchenData.IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
                         {
                             ++iKitchenCount;
                             ++iKitchenCountList[beftype];
@@ -1265,7 +1265,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
             {
                 ++iAllKitchen;
                 ++iKitchenAllList[beftype];
-                if (kitchenData.IHave.Equals(2))
+                if (kitchenData.IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
                 {
                     ++iKitchenCount;
                     ++iKitchenCountList[beftype];
@@ -1296,9 +1296,9 @@ public class TCDataMgr : Singleton<TCDataMgr>
     {
         ++iKitchenCount;
         ++iKitchenCountList[itype];
-        kitchenDataWList[itype][index].IHave = 2;
-        cmpConnectDBMgr.UpdateKitchenData(kitchenDataWList[itype][index].ID, 2);
-        SetKitchenBonus(kitchenDataWList[itype][index].EfcType, kitchenDataWList[itype][index].SubType, kitchenDataWList[itype][index].EfcValue, 2);
+        kitchenDataWList[itype][index].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
+        cmpConnectDBMgr.UpdateKitchenData(kitchenDataWList[itype][index].ID, (int)TapChefDataFormat.eItemExits.HAVE);
+        SetKitchenBonus(kitchenDataWList[itype][index].EfcType, kitchenDataWList[itype][index].SubType, kitchenDataWList[itype][index].EfcValue, (int)TapChefDataFormat.eItemExits.HAVE);
 
         CheckCard(18);
     }
@@ -1307,7 +1307,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
     {
         // No effect unless the item is owned (IHave == 2), the effect type is 0 or more and the
         // value is positive. The value is in thousandths, so 25 gives 0.025.
-        if (iefctype < 0 || ivalue <= 0 || !ihave.Equals(2))
+        if (iefctype < 0 || ivalue <= 0 || !ihave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             return;
         }
@@ -2067,7 +2067,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
     /// </summary>
     public void SetModuleBonus(int iefctype, int isubtype, int ivalue, int ihave)
     {
-        if (iefctype < 0 || ivalue <= 0 || !ihave.Equals(2))
+        if (iefctype < 0 || ivalue <= 0 || !ihave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             return;
         }
@@ -2180,7 +2180,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
 
             // Extends iLastRes only while the owned restaurants form a run with no gaps. This
             // assumes iLastRes starts one below the first index, and the field is not reset here.
-            if (resData.IHave.Equals(2) && iLastRes.Equals(i - 1))
+            if (resData.IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE) && iLastRes.Equals(i - 1))
             {
                 iLastRes = i;
             }
@@ -2207,11 +2207,11 @@ public class TCDataMgr : Singleton<TCDataMgr>
         {
             return false;
         }
-        if (resDataList[index].IHave.Equals(2))
+        if (resDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             for (int i = index; i < resDataList.Count; ++i)
             {
-                if (resDataList[i].IHave.Equals(2))
+                if (resDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
                 {
                     iLastRes = i;
                 }
@@ -2223,11 +2223,11 @@ public class TCDataMgr : Singleton<TCDataMgr>
             return false;
         }
 
-        resDataList[index].IHave = 2;
-        cmpConnectDBMgr.UpdateResData(resDataList[index].ID, 2);
+        resDataList[index].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
+        cmpConnectDBMgr.UpdateResData(resDataList[index].ID, (int)TapChefDataFormat.eItemExits.HAVE);
         for (int i = index; i < resDataList.Count; ++i)
         {
-            if (resDataList[i].IHave.Equals(2))
+            if (resDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
             {
                 iLastRes = i;
             }
@@ -2259,11 +2259,11 @@ public class TCDataMgr : Singleton<TCDataMgr>
             return;
         }
         int icalc = iLastRes + 1;
-        if (resDataList[icalc].IHave.Equals(2))
+        if (resDataList[icalc].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             for (int i = icalc; i < resDataList.Count; ++i)
             {
-                if (resDataList[i].IHave.Equals(2))
+                if (resDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
                 {
                     iLastRes = i;
                 }
@@ -2279,11 +2279,11 @@ public class TCDataMgr : Singleton<TCDataMgr>
         {
             return;
         }
-        resDataList[icalc].IHave = 2;
-        cmpConnectDBMgr.UpdateResData(resDataList[icalc].ID, 2);
+        resDataList[icalc].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
+        cmpConnectDBMgr.UpdateResData(resDataList[icalc].ID, (int)TapChefDataFormat.eItemExits.HAVE);
         for (int i = icalc; i < resDataList.Count; ++i)
         {
-            if (resDataList[i].IHave.Equals(2))
+            if (resDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
             {
                 iLastRes = i;
             }
@@ -2479,7 +2479,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
                 newdata.IHave = cardData.IHave;
                 cardDataList1.Add(newdata);
             }
-            if (cardData.IHave.Equals(2))
+            if (cardData.IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
             {
                 ++iCardCount;
                 ++iCardAllCount;
@@ -2512,94 +2512,94 @@ public class TCDataMgr : Singleton<TCDataMgr>
             switch (cardDataList[i].CondType1)
             {
                 case 0:     //total connect count
-                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.ConnectCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.ConnectCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 1:     //total get new resnount
-                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.NewResCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.NewResCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 2:     //total ad count
-                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.AdsCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.AdsCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 3:     //total bonus count
-                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.BonusCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.BonusCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 4:     //total drink count
-                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.DrinkCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= (int)playData.DrinkCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 5:     //total prestige item count
-                    bcondA = (cardDataList[i].CondValue1 <= iPrestigeCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= iPrestigeCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 6:     //total style item count
-                    bcondA = (cardDataList[i].CondValue1 <= iCustomCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= iCustomCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 7:     //total tap count
-                    bcondA = ((BigInteger)cardDataList[i].CondValue1 <= playData.TapCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = ((BigInteger)cardDataList[i].CondValue1 <= playData.TapCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 8:     //total money income per 10 sec
-                    bcondA = ((BigInteger)cardDataList[i].CondValue1 <= playData.MissionCountMax) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = ((BigInteger)cardDataList[i].CondValue1 <= playData.MissionCountMax) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 16:    //cooking level
-                    bcondA = (cardDataList[i].CondValue1 <= playData.CookLevel) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= playData.CookLevel) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 17:    //character level
-                    bcondA = (cardDataList[i].CondValue1 <= playData.CharLevel) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= playData.CharLevel) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 20:    //manager level
-                    bcondA = (cardDataList[i].CondValue1 <= iManageLevelSum) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= iManageLevelSum) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 21:    //skilllevelup
                     // These skill cases read fixed positions 0 to 3 in skillDataList, in the order
                     // shown. Case 38 reads manageDataList[11]. The lists must be at least that
                     // long.
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[1].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[1].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 22:    //skilllevelup
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[2].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[2].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 23:    //skilllevelup
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[3].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[3].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 24:    //skilllevelup
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[0].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[0].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 25:    //skillcount
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[1].UseCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[1].UseCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 26:    //skillcount
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[2].UseCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[2].UseCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 27:    //skillcount
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[3].UseCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[3].UseCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 28:    //skillcount
-                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[0].UseCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= skillDataList[0].UseCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 30:    //have prestige
-                    bcondA = ((BigInteger)cardDataList[i].CondValue1 <= playData.GamePrestige) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = ((BigInteger)cardDataList[i].CondValue1 <= playData.GamePrestige) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 31:    //have cardcount
-                    bcondA = (cardDataList[i].CondValue1 <= iCardCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= iCardCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 32:    //have kitchen count
-                    bcondA = (cardDataList[i].CondValue1 <= iKitchenCount) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= iKitchenCount) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 33:    //total skill level count
-                    bcondA = (cardDataList[i].CondValue1 <= iSkillLvSum) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= iSkillLvSum) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 34:    //shop lv up
-                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 35:    //shop lv up
-                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 36:    //shop lv up
-                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 37:    //shop lv up
-                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 case 38:    //have drink vending level
-                    bcondA = (cardDataList[i].CondValue1 <= manageDataList[11].Level) && !cardDataList[i].IHave.Equals(2);
+                    bcondA = (cardDataList[i].CondValue1 <= manageDataList[11].Level) && !cardDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                     break;
                 default:
                     break;
@@ -2707,9 +2707,9 @@ public class TCDataMgr : Singleton<TCDataMgr>
 
             if (bcondA && bcondB)
             {
-                cardDataList[i].IHave = 2;
+                cardDataList[i].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
                 Singleton<GameMoneyMgr>.Instance.AddPrestige(cardDataList[i].RewPrs);
-                cmpConnectDBMgr.UpdateCardData(cardDataList[i].ID, 2);
+                cmpConnectDBMgr.UpdateCardData(cardDataList[i].ID, (int)TapChefDataFormat.eItemExits.HAVE);
                 AnalyticsMgr.EventGetCard(0, cardDataList[i].ID);
                 TrackMgr.Instance.HaveExperience(iCardCount.Equals(0), "GetCard", cardDataList[i].Name);
                 SetCardResBonus(cardDataList[i].EfcType1, cardDataList[i].SubType1, cardDataList[i].EfcValue1, cardDataList[i].IHave);
@@ -2745,7 +2745,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         {
             return;
         }
-        if (cardDataList[index].IHave.Equals(2))
+        if (cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             return;
         }
@@ -2755,91 +2755,91 @@ public class TCDataMgr : Singleton<TCDataMgr>
         switch (cardDataList[index].CondType1)
         {
             case 0:     //total connect count
-                bcondA = (cardDataList[index].CondValue1 <= (int)playData.ConnectCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= (int)playData.ConnectCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 1:     //total get new resnount
-                bcondA = (cardDataList[index].CondValue1 <= (int)playData.NewResCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= (int)playData.NewResCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 2:     //total ad count
-                bcondA = (cardDataList[index].CondValue1 <= (int)playData.AdsCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= (int)playData.AdsCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 3:     //total bonus count
-                bcondA = (cardDataList[index].CondValue1 <= (int)playData.BonusCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= (int)playData.BonusCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 4:     //total drink count
-                bcondA = (cardDataList[index].CondValue1 <= (int)playData.DrinkCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= (int)playData.DrinkCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 5:     //total prestige item count
-                bcondA = (cardDataList[index].CondValue1 <= iPrestigeCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= iPrestigeCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 6:     //total style item count
-                bcondA = (cardDataList[index].CondValue1 <= iCustomCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= iCustomCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 7:     //total tap count
-                bcondA = ((BigInteger)cardDataList[index].CondValue1 <= playData.TapCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = ((BigInteger)cardDataList[index].CondValue1 <= playData.TapCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 8:     //total money income per 10 sec
-                bcondA = ((BigInteger)cardDataList[index].CondValue1 <= playData.MissionCountMax) && !cardDataList[index].IHave.Equals(2);
+                bcondA = ((BigInteger)cardDataList[index].CondValue1 <= playData.MissionCountMax) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 16:    //cooking level
-                bcondA = (cardDataList[index].CondValue1 <= playData.CookLevel) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= playData.CookLevel) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 17:    //character level
-                bcondA = (cardDataList[index].CondValue1 <= playData.CharLevel) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= playData.CharLevel) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 20:    //manager level
-                bcondA = (cardDataList[index].CondValue1 <= iManageLevelSum) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= iManageLevelSum) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 21:    //skilllevelup
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[1].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[1].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 22:    //skilllevelup
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[2].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[2].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 23:    //skilllevelup
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[3].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[3].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 24:    //skilllevelup
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[0].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[0].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 25:    //skillcount
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[1].UseCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[1].UseCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 26:    //skillcount
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[2].UseCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[2].UseCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 27:    //skillcount
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[3].UseCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[3].UseCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 28:    //skillcount
-                bcondA = (cardDataList[index].CondValue1 <= skillDataList[0].UseCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= skillDataList[0].UseCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 30:    //have prestige
-                bcondA = ((BigInteger)cardDataList[index].CondValue1 <= playData.GamePrestige) && !cardDataList[index].IHave.Equals(2);
+                bcondA = ((BigInteger)cardDataList[index].CondValue1 <= playData.GamePrestige) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 31:    //have cardcount
-                bcondA = (cardDataList[index].CondValue1 <= iCardCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= iCardCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 32:    //have kitchen count
-                bcondA = (cardDataList[index].CondValue1 <= iKitchenCount) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= iKitchenCount) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 33:    //total skill level count
-                bcondA = (cardDataList[index].CondValue1 <= iSkillLvSum) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= iSkillLvSum) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 34:    //shop lv up
-                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 35:    //shop lv up
-                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 36:    //shop lv up
-                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 37:    //shop lv up
-                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= shopUpgradeDataList[0].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             case 38:    //have drink vending level
-                bcondA = (cardDataList[index].CondValue1 <= manageDataList[11].Level) && !cardDataList[index].IHave.Equals(2);
+                bcondA = (cardDataList[index].CondValue1 <= manageDataList[11].Level) && !cardDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 break;
             default:
                 break;
@@ -2946,9 +2946,9 @@ public class TCDataMgr : Singleton<TCDataMgr>
 
         if (bcondA && bcondB)
         {
-            cardDataList[index].IHave = 2;
+            cardDataList[index].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
             Singleton<GameMoneyMgr>.Instance.AddPrestige(cardDataList[index].RewPrs);
-            cmpConnectDBMgr.UpdateCardData(cardDataList[index].ID, 2);
+            cmpConnectDBMgr.UpdateCardData(cardDataList[index].ID, (int)TapChefDataFormat.eItemExits.HAVE);
             AnalyticsMgr.EventGetCard(0, cardDataList[index].ID);
             TrackMgr.Instance.HaveExperience(iCardCount.Equals(0), "GetCard", cardDataList[index].Name);
             SetCardResBonus(cardDataList[index].EfcType1, cardDataList[index].SubType1, cardDataList[index].EfcValue1, cardDataList[index].IHave);
@@ -3067,7 +3067,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
             SetCardResBonus(cardFoodData.EfcType3, cardFoodData.SubType3, cardFoodData.EfcValue3, cardFoodData.IHave);
             cardFoodDataWList[beftype].Add(cardFoodData);
 
-            if (cardFoodData.IHave.Equals(2))
+            if (cardFoodData.IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
             {
                 ++iCardFoodCountList[beftype];
                 ++iCardAllCount;
@@ -3113,11 +3113,11 @@ public class TCDataMgr : Singleton<TCDataMgr>
             for (int j = 0; j < isub; ++j)
             {
                 // Reads foodDataList[j], so no step may hold more rows than there are foods.
-                if ((cardFoodDataWList[i][j].CondValue <= foodDataList[j].arCntStep[i]) && !cardFoodDataWList[i][j].IHave.Equals(2))
+                if ((cardFoodDataWList[i][j].CondValue <= foodDataList[j].arCntStep[i]) && !cardFoodDataWList[i][j].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
                 {
-                    cardFoodDataWList[i][j].IHave = 2;
+                    cardFoodDataWList[i][j].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
                     Singleton<GameMoneyMgr>.Instance.AddPrestige(Global.CARDF_RewPrs[i]);
-                    cmpConnectDBMgr.UpdateCardFoodData(cardFoodDataWList[i][j].ID, 2);
+                    cmpConnectDBMgr.UpdateCardFoodData(cardFoodDataWList[i][j].ID, (int)TapChefDataFormat.eItemExits.HAVE);
                     SetCardResBonus(cardFoodDataWList[i][j].EfcType1, cardFoodDataWList[i][j].SubType1, cardFoodDataWList[i][j].EfcValue1, cardFoodDataWList[i][j].IHave, i);
                     SetCardResBonus(cardFoodDataWList[i][j].EfcType2, cardFoodDataWList[i][j].SubType2, cardFoodDataWList[i][j].EfcValue2, cardFoodDataWList[i][j].IHave, i);
                     SetCardResBonus(cardFoodDataWList[i][j].EfcType3, cardFoodDataWList[i][j].SubType3, cardFoodDataWList[i][j].EfcValue3, cardFoodDataWList[i][j].IHave, i);
@@ -3146,7 +3146,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
         {
             return;
         }
-        if (cardFoodDataWList[istep][index].IHave.Equals(2))
+        if (cardFoodDataWList[istep][index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             return;
         }
@@ -3154,9 +3154,9 @@ public class TCDataMgr : Singleton<TCDataMgr>
         bool bcond = false;
         if (cardFoodDataWList[istep][index].CondValue <= foodDataList[index].arCntStep[istep])
         {
-            cardFoodDataWList[istep][index].IHave = 2;
+            cardFoodDataWList[istep][index].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
             Singleton<GameMoneyMgr>.Instance.AddPrestige(Global.CARDF_RewPrs[istep]);
-            cmpConnectDBMgr.UpdateCardFoodData(cardFoodDataWList[istep][index].ID, 2);
+            cmpConnectDBMgr.UpdateCardFoodData(cardFoodDataWList[istep][index].ID, (int)TapChefDataFormat.eItemExits.HAVE);
             bcond = true;
         }
 
@@ -3185,7 +3185,7 @@ public class TCDataMgr : Singleton<TCDataMgr>
     /// </summary>
     protected void SetCardResBonus(int iefctype, int isubtype, int ivalue, int ihave, int istep = 0)
     {
-        if (iefctype < 0 || ivalue <= 0 || !ihave.Equals(2))
+        if (iefctype < 0 || ivalue <= 0 || !ihave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
         {
             return;
         }
