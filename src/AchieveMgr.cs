@@ -107,7 +107,7 @@ public class AchieveMgr : MonoBehaviour
         int i;
         for (i = 0; i < TCDataMgr.Instance.achieveDataList.Count; i++)
         {
-            goItem = (GameObject)Instantiate(prfAchieveItem);
+            goItem = Instantiate(prfAchieveItem);
             goItem.transform.SetParent(this.trfTblAchieve);
             goItem.transform.localScale = Vector3.one;
             goItem.transform.localPosition = Vector3.zero;

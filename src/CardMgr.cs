@@ -212,7 +212,7 @@ public class CardMgr : MonoBehaviour
 		for (int i = 0; i < Singleton<TCDataMgr>.Instance.cardDataList.Count; i++)
 		{
 			//item prefab 생성
-			GameObject goItem = Instantiate(prfCardItem) as GameObject;
+			GameObject goItem = Instantiate(prfCardItem);
 			goItem.transform.SetParent(trfCard);
 
 			goItem.transform.localScale = Vector3.one;
@@ -283,7 +283,7 @@ public class CardMgr : MonoBehaviour
 			for (int i = 0; i < Singleton<TCDataMgr>.Instance.cardFoodDataWList[j].Count; i++)
 			{
 				//item prefab 생성
-				GameObject goItem = Instantiate(prfCardItem) as GameObject;
+				GameObject goItem = Instantiate(prfCardItem);
 				goItem.transform.SetParent(trfCardFoodTemp);
 				
 				goItem.transform.localScale = Vector3.one;
@@ -765,7 +765,7 @@ public class CardMgr : MonoBehaviour
 		for (int i = 0; i < iCreateEfc; i++)
 		{
 			//prefab 생성 & 참조처리
-			GameObject goitem = Instantiate(prfGetCardEfc) as GameObject;
+			GameObject goitem = Instantiate(prfGetCardEfc);
 			goitem.transform.SetParent(trfWarpperEfc);
 
 			goitem.transform.localScale = Vector3.one;

@@ -95,7 +95,7 @@ public class CertMgr : MonoBehaviour
 		pasvItemList = new List<PasvItem>();
 		for(int i = 0; i < Singleton<TCDataMgr>.Instance.pasvDataList.Count; i++)
 		{
-			GameObject go = Instantiate(prfPasvItem) as GameObject;
+			GameObject go = Instantiate(prfPasvItem);
 			go.transform.SetParent(tblPasv.transform);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;
@@ -136,7 +136,7 @@ public class CertMgr : MonoBehaviour
 		// Three pooled effect objects cap how many tap popups can play at once.
 		for(int i = 0; i < 3; i++)
 		{
-			GameObject go = Instantiate(prfEfcSecTap) as GameObject;
+			GameObject go = Instantiate(prfEfcSecTap);
 			go.transform.SetParent(trfEfcWrapper);
 			go.transform.localScale = Vector3.one;
 			secTapEfcList.Add(go.GetComponent<SecTapEfc>());
