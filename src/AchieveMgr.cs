@@ -323,6 +323,6 @@ public class AchieveMgr : MonoBehaviour
     protected void CheckAvailCount()
     {
         // 9 is the menu slot the UIGame badge uses for achievements.
-        cmpUIGame.SetMenuBadge(9, (iAvailCount > 0));
+        cmpUIGame.SetMenuBadge((int)GAME_MENU.ACHIEVEMENT, (iAvailCount > 0));
     }
 }
