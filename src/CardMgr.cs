@@ -647,7 +647,7 @@ public class CardMgr : MonoBehaviour
 	//new card badge reset
 	public void ResetNewCard()
 	{
-		bool boopen = true;
+		bool bcheckfood = true;
 		switch (iCurTab)
 		{
 		case Index_Achieve:
@@ -679,7 +679,7 @@ public class CardMgr : MonoBehaviour
 				{
 					return;
 				}
-			}boopen = false;
+			}bcheckfood = false;
 			break;
 		default:
 			break;
@@ -692,10 +692,10 @@ public class CardMgr : MonoBehaviour
 		{
 			return;
 		}
-		// boopen is false only when the food branch has just found every food page empty, so the
+		// bcheckfood is false only when the food branch has just found every food page empty, so the
 		// food lists are scanned again only when leaving another tab. The menu badge turns off
 		// only when no achievement or food card is still marked new.
-		if (boopen == true && (iCurTab.Equals(Index_Food) == false))
+		if (bcheckfood == true && (iCurTab.Equals(Index_Food) == false))
 		{
 			for (int i = 0; i < newCardFoodWList.Count; i++)
 			{
