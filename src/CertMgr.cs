@@ -193,39 +193,39 @@ public class CertMgr : MonoBehaviour
 		{
 			return;	// no more pasv
 		}
-		int ilv = Singleton<TCDataMgr>.Instance.iLastPasv + 1;
+		int inextpasv = Singleton<TCDataMgr>.Instance.iLastPasv + 1;
 		// Waits for the required cook level, and never re-unlocks an entry that already has a
 		// level.
-		if(TCDataMgr.playData.CookLevel < Singleton<TCDataMgr>.Instance.pasvDataList[ilv].OpenLv || Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level > 0)
+		if(TCDataMgr.playData.CookLevel < Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].OpenLv || Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level > 0)
 		{
 			return;
 		}
-		Singleton<TCDataMgr>.Instance.iLastPasv = ilv;
+		Singleton<TCDataMgr>.Instance.iLastPasv = inextpasv;
 		// Unlocking is free and takes the skill from level 0 to 1.
-		Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level++;
-		int iefflv = Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level - 1;
+		Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level++;
+		int iefflv = Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level - 1;
 		if(iefflv < 0)
 		{
 			iefflv = 0;
 		}
-		string sefc = string.Format("{0}", (Singleton<TCDataMgr>.Instance.pasvDataList[ilv].BaseEfc + Singleton<TCDataMgr>.Instance.pasvDataList[ilv].AddEfc * iefflv) / 10f);
-		pasvItemList[ilv].SetDesc(string.Format(LocalizationText.GetText(Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Desc), sefc));
-		pasvItemList[ilv].SetPrice(string.Format("{0:#,0}", Singleton<TCDataMgr>.Instance.pasvDataList[ilv].BasePrice + Singleton<TCDataMgr>.Instance.pasvDataList[ilv].AddPrice * iefflv));
-		pasvItemList[ilv].SetLevel(Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level);
-		pasvItemList[ilv].SetItemEnable(Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level > 0, Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level >= 20);
-		SetSecTap(Singleton<TCDataMgr>.Instance.pasvDataList[ilv].ID, Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level,
-				  Singleton<TCDataMgr>.Instance.pasvDataList[ilv].BaseEfc, Singleton<TCDataMgr>.Instance.pasvDataList[ilv].AddEfc);
+		string sefc = string.Format("{0}", (Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].BaseEfc + Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].AddEfc * iefflv) / 10f);
+		pasvItemList[inextpasv].SetDesc(string.Format(LocalizationText.GetText(Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Desc), sefc));
+		pasvItemList[inextpasv].SetPrice(string.Format("{0:#,0}", Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].BasePrice + Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].AddPrice * iefflv));
+		pasvItemList[inextpasv].SetLevel(Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level);
+		pasvItemList[inextpasv].SetItemEnable(Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level > 0, Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level >= 20);
+		SetSecTap(Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].ID, Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level,
+				  Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].BaseEfc, Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].AddEfc);
 		// Bonus, saved level and badge are updated in that order, so the stored level matches the
 		// displayed one.
-		Singleton<TCDataMgr>.Instance.SetPasvBonus(Singleton<TCDataMgr>.Instance.pasvDataList[ilv].ID, Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level,
-		                                           Singleton<TCDataMgr>.Instance.pasvDataList[ilv].EfcType, Singleton<TCDataMgr>.Instance.pasvDataList[ilv].BaseEfc,
-		                                           Singleton<TCDataMgr>.Instance.pasvDataList[ilv].AddEfc);
-		cmpConnectDBMgr.UpdatePasvData(Singleton<TCDataMgr>.Instance.pasvDataList[ilv].ID, Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Level);
+		Singleton<TCDataMgr>.Instance.SetPasvBonus(Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].ID, Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level,
+		                                           Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].EfcType, Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].BaseEfc,
+		                                           Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].AddEfc);
+		cmpConnectDBMgr.UpdatePasvData(Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].ID, Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Level);
 		bNewPasv = true;
 		CheckCertBadge();
 		cmpUIGame.OpenToastMsgMid(LocalizationText.GetText("msg_newpasv"), true);
 		// The first flag is true only for the very first passive, index 0.
-		TrackMgr.Instance.HaveExperience(ilv.Equals(0), "UpgradePasv", Singleton<TCDataMgr>.Instance.pasvDataList[ilv].Name);
+		TrackMgr.Instance.HaveExperience(inextpasv.Equals(0), "UpgradePasv", Singleton<TCDataMgr>.Instance.pasvDataList[inextpasv].Name);
 	}
 
 	public void BtnUpgradePasv(int index)
