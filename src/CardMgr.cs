@@ -818,8 +818,7 @@ public class CardMgr : MonoBehaviour
 			// step} and replayed by ShowNewCard.
 			if (arGetCardEfc == null)
 			{
-				int[] arnew = {itype, index, istep};
-				iNewCardList.Add(arnew);
+				iNewCardList.Add(new int[] {itype, index, istep});
 			}else
 			{
 				for (int i = 0; i < arGetCardEfc.Length; i++)
