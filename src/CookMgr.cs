@@ -229,9 +229,9 @@ public class CookMgr : MonoBehaviour
 				strCond3	= StringCombineMgr.Instance.GetCondText(iCondType, TCDataMgr.Instance.cardFoodDataWList[iStep][i].CondValue2);
 			}
 			
-			string		strPath			= StringCombineMgr.Instance.CombineCardPath(TCDataMgr.Instance.cardFoodDataWList[iStep][i].Path, 1, iStep);
+			string		strPath			= StringCombineMgr.Instance.CombineCardPath(TCDataMgr.Instance.cardFoodDataWList[iStep][i].Path, CardMgr.Index_Food, iStep);
 			
-			cmpUIGame.OpenPanelCardInfo(1, TCDataMgr.Instance.cardFoodDataWList[iStep][i].IHave,
+			cmpUIGame.OpenPanelCardInfo(CardMgr.Index_Food, TCDataMgr.Instance.cardFoodDataWList[iStep][i].IHave,
 										TCDataMgr.Instance.cardFoodDataWList[iStep][i].BGColor,
 										strPath,
 										LocalizationText.GetText(TCDataMgr.Instance.cardFoodDataWList[iStep][i].Name),
@@ -256,7 +256,7 @@ public class CookMgr : MonoBehaviour
 		if (TCDataMgr.playData.BonusCook)
 		{
 			goGetDia.SetActive(true);
-			lblGetDiaCnt.text		= 1.ToString();
+			lblGetDiaCnt.text		= I_BonusDia.ToString();
 		}
 		else
 		{
@@ -513,7 +513,7 @@ public class CookMgr : MonoBehaviour
 		
 		if (TCDataMgr.playData.CookLevel < 101)
 		{
-			cmpUIGame.SetMenuBadge(3, false);
+			cmpUIGame.SetMenuBadge((int)GAME_MENU.RESTAURANT, false);
 		}
 		
 		ReCalcCookHP();
@@ -541,7 +541,7 @@ public class CookMgr : MonoBehaviour
 		
 		//	CHECK MISSION
 		cmpMissionMgr.SetReward();
-		cmpMissionMgr.ProcessMission(1, TCDataMgr.playData.CookLevel, 0);
+		cmpMissionMgr.ProcessMission((int)MissionMgr.MissionType.C_LEVEL, TCDataMgr.playData.CookLevel, 0);
 		
 		cmpShopMgr.ReInitGoldItem();
 		//	begin cooking
@@ -558,7 +558,7 @@ public class CookMgr : MonoBehaviour
 		cmpCertMgr.OpenPasv();
 		
 		//	Tutorial
-		cmpTutoMgr.SetTutoSubStep(5, false);
+		cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Boss, false);
 	}
 	
 	public void		ResetCook()
@@ -700,7 +700,7 @@ public class CookMgr : MonoBehaviour
 				cmpUIGame.SetIncDiamond(0.0f, I_BonusDia, 1);
 			}
 			
-			Singleton<GameMoneyMgr>.Instance.AddDiamond(1);
+			Singleton<GameMoneyMgr>.Instance.AddDiamond(I_BonusDia);
 		}
 		
 		// Clearing any timed dish also clears the retry flag, so the level up below goes ahead.
@@ -746,7 +746,7 @@ public class CookMgr : MonoBehaviour
 			if (TCDataMgr.playData.NewResCount < 1 && cmpTutoMgr.GetAvailTool())
 			{
 				cmpKitchenMgr.OpenTool();
-				cmpTutoMgr.SetTutoSubStep(4, false);
+				cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Kitchen, false);
 			}
 			
 			TCDataMgr.playData.BefCookHP		= TCDataMgr.playData.CurCookHP;
@@ -758,7 +758,7 @@ public class CookMgr : MonoBehaviour
 			if (TCDataMgr.playData.CookLevel.Equals(101) && TCDataMgr.playData.NewResCount.Equals(0))
 			{
 				cmpUIGame.ShowUseSkillName(LocalizationText.GetText("newres_avail"));
-				cmpUIGame.SetMenuBadge(3, true);
+				cmpUIGame.SetMenuBadge((int)GAME_MENU.RESTAURANT, true);
 			}
 			
 			// The max level and leaderboard score only update on a new highest level. They are not
@@ -769,7 +769,7 @@ public class CookMgr : MonoBehaviour
 				LBACGCMgr.Instance.SaveLBScoreCookLv(TCDataMgr.playData.CookLevelMax);
 				
 				//	check Achieve
-				cmpAchieveMgr.ReInitItem(16);
+				cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_CookLv);
 			}
 		}
 		
@@ -807,7 +807,7 @@ public class CookMgr : MonoBehaviour
 		
 		//	CHECK MISSION
 		cmpMissionMgr.SetReward						();
-		cmpMissionMgr.ProcessMission				(1, TCDataMgr.playData.CookLevel, 0);
+		cmpMissionMgr.ProcessMission				((int)MissionMgr.MissionType.C_LEVEL, TCDataMgr.playData.CookLevel, 0);
 		
 		cmpShopMgr.ReInitGoldItem					();
 		
@@ -820,9 +820,9 @@ public class CookMgr : MonoBehaviour
 		cmpCertMgr.OpenPasv							();
 		
 		//	Tutorial
-		cmpTutoMgr.SetTutoSubStep					(1, false);
-		cmpTutoMgr.SetTutoSubStep					(5, false);
-		cmpTutoMgr.SetTutoSubStep					(6, false);
+		cmpTutoMgr.SetTutoSubStep					(TutoMgr.TUTO_Chef, false);
+		cmpTutoMgr.SetTutoSubStep					(TutoMgr.TUTO_Boss, false);
+		cmpTutoMgr.SetTutoSubStep					(TutoMgr.TUTO_Res, false);
 	}
 	
 	public void		BtnBossRetryPressed()
@@ -851,7 +851,7 @@ public class CookMgr : MonoBehaviour
 		if (TCDataMgr.playData.CookLevel.Equals(101) && TCDataMgr.playData.NewResCount.Equals(0))
 		{
 			cmpUIGame.ShowUseSkillName(LocalizationText.GetText("newres_avail"));
-			cmpUIGame.SetMenuBadge(3, true);
+			cmpUIGame.SetMenuBadge((int)GAME_MENU.RESTAURANT, true);
 		}
 		
 		ReCalcCookHP();
@@ -878,7 +878,7 @@ public class CookMgr : MonoBehaviour
 		
 		//	CHECK MISSION
 		cmpMissionMgr.SetReward						();
-		cmpMissionMgr.ProcessMission				(1, TCDataMgr.playData.CookLevel, 0);
+		cmpMissionMgr.ProcessMission				((int)MissionMgr.MissionType.C_LEVEL, TCDataMgr.playData.CookLevel, 0);
 		
 		cmpShopMgr.ReInitGoldItem					();
 		
@@ -891,8 +891,8 @@ public class CookMgr : MonoBehaviour
 		cmpCertMgr.OpenPasv							();
 		
 		//	Tutorial
-		cmpTutoMgr.SetTutoSubStep					(1, false);
-		cmpTutoMgr.SetTutoSubStep					(5, false);
+		cmpTutoMgr.SetTutoSubStep					(TutoMgr.TUTO_Chef, false);
+		cmpTutoMgr.SetTutoSubStep					(TutoMgr.TUTO_Boss, false);
 		
 		// The retry flag itself is not cleared here. It stays set until the boss dish is cleared.
 		bLoading				= false;
