@@ -105,7 +105,6 @@ public class CookMgr : MonoBehaviour
 		}
 		
 		ReCalcCookHP();
-		// This uses Count rather than a fixed number, so the food count comes from data.
 		iCookIDCount = TCDataMgr.Instance.foodDataList.Count;
 		
 		ReloadLanguage(false);
