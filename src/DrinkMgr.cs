@@ -86,7 +86,7 @@ public class DrinkMgr : MonoBehaviour
 		// Clamps totalsec to int range: anything at or above 2147483647 is treated as
 		// Int32.MaxValue so the cast cannot wrap negative.
 		int itotal = System.Int32.MaxValue;
-		if (totalsec < 2147483647) {
+		if (totalsec < System.Int32.MaxValue) {
 			itotal = (int)totalsec;
 		}
 		
@@ -131,7 +131,7 @@ public class DrinkMgr : MonoBehaviour
 	{
 		// GetNewEvent removes three entries per call, so a list with fewer than all four types is
 		// refilled before drawing.
-		if (iEventTypeList.Count < 4) {
+		if (iEventTypeList.Count < I_MAX) {
 			ResetEventList();
 		}
 		
@@ -367,19 +367,19 @@ public class DrinkMgr : MonoBehaviour
 		
 		switch (itype) {
 		case I_CABIL:
-			cmpUIGame.OpenPanelAdsRew(4, 
+			cmpUIGame.OpenPanelAdsRew(AdsMgr.ADS_TYPE_SURPRISE, 
 									  string.Format(LocalizationText.GetText("surprise_rwd_energy"),
 									  				iRwTimeCAbil, arIRewardCAbil[iget])
 										, -1, itype, iget);
 			break;
 		case I_AUTOTAP:
-			cmpUIGame.OpenPanelAdsRew(4, 
+			cmpUIGame.OpenPanelAdsRew(AdsMgr.ADS_TYPE_SURPRISE, 
 									  string.Format(LocalizationText.GetText("surprise_rwd_coffee"),
 									  				arIRewardAutoTap[iget], cmpSkillMgr.GetSkillAutoTap())
 										, -1, itype, iget);
 			break;
 		case I_CRTRATE:
-			cmpUIGame.OpenPanelAdsRew(4, 
+			cmpUIGame.OpenPanelAdsRew(AdsMgr.ADS_TYPE_SURPRISE, 
 									  string.Format(LocalizationText.GetText("surprise_rwd_cola"),
 									  				iRwTimeCrtRate, arIRewardCrtRate[iget])
 										, -1, itype, iget);
@@ -392,7 +392,7 @@ public class DrinkMgr : MonoBehaviour
 							 					TCDataMgr.playData.BonusCook)
 						   * TGoldMgr.Instance.GetTotalPercent())
 						   * (ScottGarland.BigInteger)arIRewardGold[iget]).ToStringFormat();
-			cmpUIGame.OpenPanelAdsRew(4,
+			cmpUIGame.OpenPanelAdsRew(AdsMgr.ADS_TYPE_SURPRISE,
 			                          str, 0, itype, iget);
 			break;
 		default:
