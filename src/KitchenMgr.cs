@@ -380,7 +380,7 @@ public class KitchenMgr : MonoBehaviour
 			return;
 		}
 		// Presses are ignored while the first shop timer has more than one second left.
-		if(cmpShopMgr.leftTimeList[0].LeftTime > 1)
+		if(cmpShopMgr.leftTimeList[ShopMgr.ITEM_DIA].LeftTime > 1)
 		{
 			return;
 		}
@@ -529,7 +529,7 @@ public class KitchenMgr : MonoBehaviour
 	public void CloseKitchen()
 	{
 		goCameraKit.SetActive(false);
-		trfCameraKit.localPosition = Global.arV3CamPos[0];
+		trfCameraKit.localPosition = Global.arV3CamPos[(int)Global.eCamPos.Center];
 		HideInfoUI();
 	}
 
@@ -538,7 +538,7 @@ public class KitchenMgr : MonoBehaviour
 	/// </summary>
 	public void OpenKitchen()
 	{
-		trfCameraKit.localPosition = Global.arV3CamPos[0];
+		trfCameraKit.localPosition = Global.arV3CamPos[(int)Global.eCamPos.Center];
 		goCameraKit.SetActive(true);
 	}
 
@@ -597,7 +597,7 @@ public class KitchenMgr : MonoBehaviour
 
 		HideInfoUI();
 
-		trfCameraKit.localPosition = Global.arV3CamPos[0];
+		trfCameraKit.localPosition = Global.arV3CamPos[(int)Global.eCamPos.Center];
 
 		// ResetNewTool and CheckNewTool must run before ResetPreviewTool, because that call sets
 		// iCurMenu to -1 and CheckNewTool returns early when no menu is open.
@@ -816,7 +816,7 @@ public class KitchenMgr : MonoBehaviour
 		arToolItemList[itype][index].SetItemAvailable(true);
 
 		toolMenuList[itype].SetCurHave(TCDataMgr.Instance.iKitchenCountList[itype], TCDataMgr.Instance.iKitchenAllList[itype]);
-		cmpAchieveMgr.ReInitItem(32);
+		cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_Kitchen);
 
 		// Each counter gained raises iToolCounterCount, which the purchase check reads for spice
 		// and elec.
@@ -829,7 +829,7 @@ public class KitchenMgr : MonoBehaviour
 		newToolWList[itype].Add(index);
 		arToolItemList[itype][index].SetBadge(true);
 		toolMenuList[itype].SetBadge(true);
-		cmpUIGame.SetMenuBadge(6, true);
+		cmpUIGame.SetMenuBadge((int)GAME_MENU.KITCHEN, true);
 
 		cmpUIGame.OpenToastMsg(string.Format(LocalizationText.GetText("msg_newitem"), LocalizationText.GetText(arSTR_ToolType[itype])));
 	}
@@ -852,7 +852,7 @@ public class KitchenMgr : MonoBehaviour
 		arToolItemList[iCurMenu][iCurItem].SetItemAvailable(true);
 
 		toolMenuList[iCurMenu].SetCurHave(TCDataMgr.Instance.iKitchenCountList[iCurMenu], TCDataMgr.Instance.iKitchenAllList[iCurMenu]);
-		cmpAchieveMgr.ReInitItem(32);
+		cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_Kitchen);
 
 		// Keeps iToolCounterCount in step when a counter is bought, as OpenTool does when one is
 		// granted.
@@ -861,7 +861,7 @@ public class KitchenMgr : MonoBehaviour
 			TCDataMgr.Instance.iToolCounterCount++;
 		}
 
-		cmpUIGame.OpenPanelCBuy(6);
+		cmpUIGame.OpenPanelCBuy((int)GAME_MENU.KITCHEN);
 		bLoading = false;
 	}
 
@@ -1195,7 +1195,7 @@ public class KitchenMgr : MonoBehaviour
 		}
 
 		// Menu badge 6 is cleared only when no category has new items left.
-		cmpUIGame.SetMenuBadge(6, false);
+		cmpUIGame.SetMenuBadge((int)GAME_MENU.KITCHEN, false);
 	}
 
 	/// <summary>
