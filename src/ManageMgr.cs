@@ -359,7 +359,7 @@ public class ManageMgr : MonoBehaviour {
 			msItemList[i].SetBadge(blunlockprice);
 			// The tutorial sub-step is refreshed once per pass, on the first row.
 			if (i.Equals(0)) {
-				cmpTutoMgr.SetTutoSubStep(2, false);
+				cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Manage, false);
 			}
 			if (Singleton<TCDataMgr>.Instance.manageDataList[i].Level < 1 && bunlock) {
 				bunlock = false;
@@ -404,7 +404,7 @@ public class ManageMgr : MonoBehaviour {
 			msItemList[i].SetAvailableLock(Singleton<TCDataMgr>.Instance.manageDataList[i].Level > 0);
 			msItemList[i].SetBadge(blunlockprice);
 			if (i.Equals(0)) {
-				cmpTutoMgr.SetTutoSubStep(2, false);
+				cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Manage, false);
 			}
 			if (Singleton<TCDataMgr>.Instance.manageDataList[i].Level < 1 && bunlock) {
 				iNewItemIndex = i;
@@ -473,7 +473,7 @@ public class ManageMgr : MonoBehaviour {
 		msItemList[index].ShowLevelUpEfc();
 
 		cmpMissionMgr.ProcessMission((int)MissionMgr.MissionType.M_LEVEL, 1, index);
-		cmpTutoMgr.SetTutoSubStep(2, 3);
+		cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Manage, 3);
 
 		// Keeps the upgraded row in view. NGUI clip offsets go negative as the list scrolls down.
 		// With 100-high rows, 3 whole rows and a 50 leftover, index 5 gives checkoffset -250 and
