@@ -186,12 +186,12 @@ public class ManageMgr : MonoBehaviour {
 		bool unlock = true;
 		// Item List
 		for (int i = 0; i < Singleton<TCDataMgr>.Instance.manageDataList.Count; i++) {
-			GameObject g = Instantiate(prfMarketStaffItem) as GameObject;
+			GameObject g = Instantiate(prfMarketStaffItem);
 			g.transform.SetParent(tblMarketStaff.transform);
 			g.transform.localScale = Vector3.one;
 			g.transform.localPosition = Vector3.zero;
 			msItemList.Add(g.GetComponent<ManageItem>());
-			GameObject gm = Instantiate(prfManageItemgr) as GameObject;
+			GameObject gm = Instantiate(prfManageItemgr);
 			gm.transform.SetParent(this.transform);
 			gm.transform.localScale = Vector3.one;
 			gm.transform.localPosition = Vector3.zero;
