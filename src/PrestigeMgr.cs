@@ -134,7 +134,7 @@ public class PrestigeMgr : MonoBehaviour
 
         for (int i = 0; i < Singleton<TCDataMgr>.Instance.prestigeDataList.Count; i++)
         {
-            GameObject go = Instantiate(prfPrestigeItem) as GameObject;
+            GameObject go = Instantiate(prfPrestigeItem);
             go.transform.SetParent(trfTblPrestigeItem);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;

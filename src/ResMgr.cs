@@ -66,7 +66,7 @@ public class ResMgr : MonoBehaviour
 
 		for(int i = 0; i < Singleton<TCDataMgr>.Instance.resDataList.Count; i++)
 		{
-			GameObject go = Instantiate(prfResItem) as GameObject;
+			GameObject go = Instantiate(prfResItem);
 			go.transform.SetParent(tblRes.transform);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;

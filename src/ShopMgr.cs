@@ -98,7 +98,7 @@ public class ShopMgr : ShopReadMgr
 
 			for(int j = 0; j < Singleton<TCDataMgr>.Instance.shopDataWList[i].Count; j++)
 			{
-				GameObject go = Instantiate(prfShopItem) as GameObject;
+				GameObject go = Instantiate(prfShopItem);
 				go.transform.SetParent(arTblShop[i].transform);
 				go.transform.localScale = Vector3.one;
 				go.transform.localPosition = Vector3.zero;

@@ -176,7 +176,7 @@ public class SkillMgr : MonoBehaviour {
 		biSkillPrice100List.Clear ();
 
 		for (int i = 0; i < Singleton<TCDataMgr>.Instance.skillDataList.Count; i++) {
-			GameObject goItem = Instantiate (prfSkillItem) as GameObject;
+			GameObject goItem = Instantiate (prfSkillItem);
 			goItem.transform.SetParent (tblSkill.transform);
 			goItem.transform.localScale = Vector3.one;
 			goItem.transform.localPosition = Vector3.zero;
@@ -708,7 +708,7 @@ public class SkillMgr : MonoBehaviour {
 
 				fSkillReuseTimeList[i] -= Time.deltaTime;
 
-				arUi2dSkillReuse[i].fillAmount  = (float)fSkillReuseTimeList[i]/(float)fSkillReuseTimeTotalList[i];
+				arUi2dSkillReuse[i].fillAmount  = fSkillReuseTimeList[i]/fSkillReuseTimeTotalList[i];
 
 				int itime = (int)(fSkillReuseTimeList[i]+0.99f);
 				if(!itime.Equals(iSkillReuseTimeBefList[i])) {
@@ -743,7 +743,7 @@ public class SkillMgr : MonoBehaviour {
 		iSkillReuse = 0;
 
 		for(int i=0; i<fSkillReuseTimeList.Count; ++i) {
-			arUi2dSkillReuse[i].fillAmount  = (float)fSkillReuseTimeList[i]/(float)fSkillReuseTimeTotalList[i];
+			arUi2dSkillReuse[i].fillAmount  = fSkillReuseTimeList[i]/fSkillReuseTimeTotalList[i];
 
 			int itime = (int)(fSkillReuseTimeList[i]+0.99f);
 			if(!itime.Equals(iSkillReuseTimeBefList[i])) {
