@@ -362,17 +362,6 @@ public class PrestigeMgr : MonoBehaviour
 
         prsItemList[index].SetLevel(Singleton<TCDataMgr>.Instance.prestigeDataList[index].Level);
         islevelmax = ((Singleton<TCDataMgr>.Instance.prestigeDataList[index].MaxLevel > 0) && !(Singleton<TCDataMgr>.Instance.prestigeDataList[index].Level < Singleton<TCDataMgr>.Instance.prestigeDataList[index].MaxLevel));
-        string strefcvalue = string.Empty;
-        switch (Singleton<TCDataMgr>.Instance.prestigeDataList[index].EfcType)
-        {
-            case 0://퍼센트
-                // Percent effects are kept in tenths, so 125 becomes "12.5".
-                strefcvalue = string.Format("{0}", Singleton<TCDataMgr>.Instance.iPrsEffectList[index] / 10f);
-                break;
-            case 1://정수형
-                strefcvalue = string.Format("{0:#,0}", Singleton<TCDataMgr>.Instance.iPrsEffectList[index]);
-                break;
-        }
         if (islevelmax == true)
         {
             prsItemList[index].SetDesc(Singleton<StringCombineMgr>.Instance.GetEfcText(Singleton<TCDataMgr>.Instance.prestigeDataList[index].EfcType, Singleton<TCDataMgr>.Instance.prestigeDataList[index].SubType, Singleton<TCDataMgr>.Instance.iPrsEffectList[index]), string.Empty);
