@@ -421,7 +421,7 @@ public class PrestigeMgr : MonoBehaviour
         if (TCDataMgr.playData.CookLevel < 101)
             return;
 
-        cmpTutoMgr.SetTutoSubStep(6, 4);
+        cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Res, 4);
 
         // Prestige is computed from the cook level before anything else changes, then added once.
         BigInteger biTotPrestige = GetAvailablePrestige((ulong)TCDataMgr.playData.CookLevel, bads);
@@ -447,7 +447,7 @@ public class PrestigeMgr : MonoBehaviour
                 break;
             }
         }
-        cmpUIGame.SetMenuBadge(3, isAvail);
+        cmpUIGame.SetMenuBadge((int)GAME_MENU.RESTAURANT, isAvail);
 
         // The run starts again: money, chef, staff, dish and skill cooldowns go back to their first
         // values; tools, cards and prestige items stay.

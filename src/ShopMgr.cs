@@ -263,7 +263,7 @@ public class ShopMgr : ShopReadMgr
 			}
 		}
 
-		int idia = leftTimeList[0].LeftTime;
+		int idia = leftTimeList[ITEM_DIA].LeftTime;
 		cmpKitchenMgr.SetDiaBtn(idia < 1);
 		cmpKitchenMgr.SetDiaTime(idia / 60, idia % 60);
 		cmpCustomMgr.SetDiaBtn(idia < 1);

@@ -532,7 +532,7 @@ public class SkillMgr : MonoBehaviour {
 
 		Singleton<TCDataMgr>.Instance.iSkillCount++;
 		Singleton<TCDataMgr>.Instance.skillDataList[index].UseCount++;
-		cmpAchieveMgr.ReInitItem(39);
+		cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_Skill);
 
 		switch(index) {
 		case 0:
@@ -548,7 +548,7 @@ public class SkillMgr : MonoBehaviour {
 			break;
 		}
 
-		cmpMissionMgr.ProcessMission(5, 1, index);
+		cmpMissionMgr.ProcessMission((int)MissionMgr.MissionType.S_USE, 1, index);
 	}
 
 	public void InvokeSkillCAbil() {
@@ -605,7 +605,7 @@ public class SkillMgr : MonoBehaviour {
 
 		arMethodSkillStart[2].Invoke();
 
-		cmpTutoMgr.SetTutoSubStep(3, true);
+		cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Skill, true);
 
 		bLoading = false;
 	}
