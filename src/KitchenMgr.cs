@@ -502,7 +502,7 @@ public class KitchenMgr : MonoBehaviour
 				}
 				arToolItemList[i][i2].SetItemUsed(false);
 				arToolItemList[i][i2].SetItemSelected(false);
-				arToolItemList[i][i2].SetItemAvailable(TCDataMgr.Instance.kitchenDataWList[i][i2].IHave.Equals(2));
+				arToolItemList[i][i2].SetItemAvailable(TCDataMgr.Instance.kitchenDataWList[i][i2].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE));
 				arToolItemList[i][i2].SetSound(asCommon);
 				arToolItemList[i][i2].SetBadge(false);
 
@@ -802,7 +802,7 @@ public class KitchenMgr : MonoBehaviour
 	{
 		// An IHave of 2 is treated as owned here and elsewhere. Returning early stops a second
 		// grant, count increase or badge.
-		if(TCDataMgr.Instance.kitchenDataWList[itype][index].IHave.Equals(2))
+		if(TCDataMgr.Instance.kitchenDataWList[itype][index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
 		{
 			return;
 		}
@@ -1095,7 +1095,7 @@ public class KitchenMgr : MonoBehaviour
 			return;
 		}
 
-		if(TCDataMgr.Instance.kitchenDataWList[itype][index].IHave.Equals(2))
+		if(TCDataMgr.Instance.kitchenDataWList[itype][index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
 		{
 			goBtnBuy.SetActive(false);
 			// The use button is shown only for an owned item that is not the saved selection. The

@@ -76,7 +76,7 @@ public class ResMgr : MonoBehaviour
 			resItemList[i].cmpResMgr = this;
 			resItemList[i].SetSound(asCommon);
 			resItemList[i].SetImg(Singleton<TCDataMgr>.Instance.resDataList[i].Path);
-			resItemList[i].SetItemAvailable(Singleton<TCDataMgr>.Instance.resDataList[i].IHave.Equals(2));
+			resItemList[i].SetItemAvailable(Singleton<TCDataMgr>.Instance.resDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE));
 			resItemList[i].SetBadge(false);
 			resItemList[i].SetItemUsed(i.Equals(iUsedRes));
 			resItemList[i].SetItemSelected(i.Equals(iSelectedRes));
@@ -94,7 +94,7 @@ public class ResMgr : MonoBehaviour
 
 		lblResName.text = LocalizationText.GetText(resData.Name);
 
-		if(resData.IHave.Equals(2))
+		if(resData.IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
 		{
 			lblResDesc.text = Singleton<StringCombineMgr>.Instance.CombineAllString(
 				Singleton<StringCombineMgr>.Instance.GetEfcText(resData.EfcType1, resData.SubType1, resData.EfcValue1), "\n",
@@ -168,7 +168,7 @@ public class ResMgr : MonoBehaviour
 		resItemList[index].SetItemSelected(true);
 		resItemList[index].SetBadge(false);
 
-		if(Singleton<TCDataMgr>.Instance.resDataList[index].IHave.Equals(2))
+		if(Singleton<TCDataMgr>.Instance.resDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE))
 		{
 			resItemList[iUsedRes].SetItemUsed(false);
 			iUsedRes = index;
