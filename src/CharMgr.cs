@@ -68,7 +68,7 @@ public class CharMgr : MonoBehaviour
 	{
 		SetCurCAbilInfo();
 		CloseMultiLv();
-		StartCoroutine(CheckMulitLv());
+		StartCoroutine(CheckMultiLv());
 		bLoading = false;
 	}
 
@@ -316,7 +316,7 @@ public class CharMgr : MonoBehaviour
 	/// Runs for the object's lifetime; once 2 seconds pass without a level-up, the press count
 	/// resets and the group closes.
 	/// </summary>
-	protected IEnumerator CheckMulitLv()
+	protected IEnumerator CheckMultiLv()
 	{
 		while(true)
 		{

@@ -48,7 +48,7 @@ public class ManageItem : MonoBehaviour
     protected void OnEnable()
     {
         CloseMultiLv();
-        StartCoroutine(CheckMulitLv());
+        StartCoroutine(CheckMultiLv());
     }
 
     protected void OnDisable()
@@ -56,7 +56,7 @@ public class ManageItem : MonoBehaviour
         StopAllCoroutines();
     }
 
-    protected IEnumerator CheckMulitLv()
+    protected IEnumerator CheckMultiLv()
     {
         while(true)
         {

@@ -51,7 +51,7 @@ public class SkillItem : MonoBehaviour
     protected void OnEnable()
     {
         CloseMultiLv();
-        StartCoroutine(CheckMulitLv());
+        StartCoroutine(CheckMultiLv());
     }
 
     protected void OnDisable()
@@ -59,7 +59,7 @@ public class SkillItem : MonoBehaviour
         StopAllCoroutines();
     }
 
-    protected IEnumerator CheckMulitLv()
+    protected IEnumerator CheckMultiLv()
     {
         while(true)
         {
