@@ -97,7 +97,7 @@ public class CookMgr : MonoBehaviour
 		
 		// The retry state is read in Awake, before Start calls BeginCook, so the retry button
 		// shows correctly on the first frame.
-		bBossRetry = PlayerPrefs.GetInt("bossretry", 0).Equals(1);;
+		bBossRetry = PlayerPrefs.GetInt("bossretry", 0).Equals(1);
 		
 		if (leftTimeBoss == null)
 		{
