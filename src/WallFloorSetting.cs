@@ -85,7 +85,7 @@ public class WallFloorSetting : MonoBehaviour {
 			while(iTileCount < iTileCountTotal && iHeightCtr < sizeHeight)
 			{
 				// Instantiate game object (are you kiddin me?)
-				GameObject go = (GameObject)Instantiate(prfTile);
+				GameObject go = Instantiate(prfTile);
 				trfTileList.Add(go.GetComponent<Transform>());
 				sprendTileList.Add(go.GetComponent<SpriteRenderer>());
 				sprendTileList[iTileRecIndex].sortingOrder = iOrderLayer;
