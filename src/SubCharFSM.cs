@@ -119,13 +119,13 @@ public class SubCharFSM : MonoBehaviour {
 	protected void ChangeState(eSubCharState state, bool bbooster) {
 		// If the animator already holds this state, nothing is changed, including the touch
 		// triggers.
-		bool bError = animSelf.GetInteger("iState").Equals((int)state);
-		if(bError)
+		bool bsamestate = animSelf.GetInteger("iState").Equals((int)state);
+		if(bsamestate)
 			return;
 
 
 		charState = state;
-		if(!bError) {
+		if(!bsamestate) {
 			switch(state) {
 			case eSubCharState.idle:
 				bAnimFan = false;
