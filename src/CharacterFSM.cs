@@ -537,17 +537,17 @@ public class CharacterFSM : MonoBehaviour {
 
 		switch(state){
 		case eFoodCookState.vegetable:
-			animSelf.SetInteger ("iCookType", 0);
+			animSelf.SetInteger ("iCookType", (int)eCharCookState.knife);
 			animFood.SetInteger ("iCookType", (int)state);
 			break;
 			
 		case eFoodCookState.meat:
-			animSelf.SetInteger ("iCookType", 0);
+			animSelf.SetInteger ("iCookType", (int)eCharCookState.knife);
 			animFood.SetInteger ("iCookType", (int)state);
 			break;
 
 		case eFoodCookState.fish:
-			animSelf.SetInteger ("iCookType", 0);
+			animSelf.SetInteger ("iCookType", (int)eCharCookState.knife);
 			animFood.SetInteger ("iCookType", (int)state);
 			break;
 			

@@ -204,7 +204,7 @@ public class PetFSM : MonoBehaviour {
 		
 		// State 1 is move, so taps while walking, or while the jump sound is still playing, are
 		// ignored.
-		if( !animPet.GetInteger("iState").Equals(1) && asPetJump != null && asPetJump.clip != null && !asPetJump.isPlaying) {
+		if( !animPet.GetInteger("iState").Equals((int)ePetState.move) && asPetJump != null && asPetJump.clip != null && !asPetJump.isPlaying) {
 			animPet.SetTrigger("trgTouch");
 			asPetJump.Play();
 		}

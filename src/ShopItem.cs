@@ -157,7 +157,7 @@ public class ShopItem : MonoBehaviour
 
         switch (ibuytype)
         {
-            case 2: // cash type
+            case ShopMgr.BUY_CASH: // cash type
                 goBtnDia.SetActive(false);
                 goBtnAds.SetActive(false);
                 goTimeBuy.SetActive(false);
@@ -186,7 +186,7 @@ public class ShopItem : MonoBehaviour
                 }
                 break;
 
-            case 1: // dia type
+            case ShopMgr.BUY_DIA: // dia type
                 goBtnCash.SetActive(false);
                 goBtnAds.SetActive(false);
                 goTimeBuy.SetActive(false);
@@ -260,7 +260,7 @@ public class ShopItem : MonoBehaviour
                 break;
 
             // Ad and timer visibility are left untouched here. SetBuyTime switches between them.
-            case 3:
+            case ShopMgr.BUY_ADS:
                 goBtnCash.SetActive(false);
                 goBtnDia.SetActive(false);
                 goBtnUpgradeDia.SetActive(false);

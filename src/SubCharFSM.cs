@@ -130,7 +130,7 @@ public class SubCharFSM : MonoBehaviour {
 			case eSubCharState.idle:
 				bAnimFan = false;
 				// Returning to idle also resets the eyes animator to its state 0.
-				animEyes.SetInteger("iState", 0);
+				animEyes.SetInteger("iState", (int)eEyesState.idle);
 				break;
 			case eSubCharState.cook:
 				bAnimFan = true;
