@@ -867,9 +867,9 @@ public class CustomMgr : MonoBehaviour
 
             LBACGCMgr.Instance.SaveACScore(2, Singleton<TCDataMgr>.Instance.iCustomCount, 1);
             //bonus
-            int souteffect = Singleton<TCDataMgr>.Instance.customPDataWList[type][index].EfcType;
-            int soubtype = Singleton<TCDataMgr>.Instance.customPDataWList[type][index].SubType;
-            Singleton<TCDataMgr>.Instance.SetModuleBonus(souteffect, soubtype,
+            int iefctype = Singleton<TCDataMgr>.Instance.customPDataWList[type][index].EfcType;
+            int isubtype = Singleton<TCDataMgr>.Instance.customPDataWList[type][index].SubType;
+            Singleton<TCDataMgr>.Instance.SetModuleBonus(iefctype, isubtype,
                 Singleton<TCDataMgr>.Instance.customPDataWList[type][index].EfcValue, 2);
 
             if (bbadge)
@@ -905,9 +905,9 @@ public class CustomMgr : MonoBehaviour
 
             LBACGCMgr.Instance.SaveACScore(2, Singleton<TCDataMgr>.Instance.iCustomCount, 1);
             //bonus
-            int souteffect = Singleton<TCDataMgr>.Instance.customCDataList[index].EfcType;
-            int soubtype = Singleton<TCDataMgr>.Instance.customCDataList[index].SubType;
-            Singleton<TCDataMgr>.Instance.SetModuleBonus(souteffect, soubtype,
+            int iefctype = Singleton<TCDataMgr>.Instance.customCDataList[index].EfcType;
+            int isubtype = Singleton<TCDataMgr>.Instance.customCDataList[index].SubType;
+            Singleton<TCDataMgr>.Instance.SetModuleBonus(iefctype, isubtype,
                 Singleton<TCDataMgr>.Instance.customCDataList[index].EfcValue, 2);
 
             if (bbadge)
