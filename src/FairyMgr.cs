@@ -281,20 +281,20 @@ public class FairyMgr : MonoBehaviour
 	
 	protected int GetRewardType()
 	{
-		int irant = 0;
+		int irewtype = 0;
 		// Weighted pick, e.g. a roll of 70: 70 is not below 50, so 20 remains; 20 is below 35,
 		// giving tier 1. The fallback 0 is never reached while the weights add up to 100.
 		int idx = Random.Range(0, 100);		
 		
 		for (int i = 0; i < arI_RewardRate.Length; i++) {
 			if(idx < arI_RewardRate[i]) {
-				irant = i;
+				irewtype = i;
 				break;
 			}
 			idx -= arI_RewardRate[i];
 		}
 		
-		return irant;
+		return irewtype;
 	}
 	
 	public string GetRewardText(int irewtype, bool bads)
