@@ -365,7 +365,7 @@ public class CustomMgr : MonoBehaviour
                 arCmpMDItemList[i][j].cmpCustomMgr = this;
                 bool buse = j.Equals(arIUsedItem[i]);
                 arCmpMDItemList[i][j].SetItemInfo(i, j, Singleton<TCDataMgr>.Instance.customPDataWList[i][j].Path, buse, buse);
-                arCmpMDItemList[i][j].SetItemAvailable(Singleton<TCDataMgr>.Instance.customPDataWList[i][j].IHave.Equals(2));
+                arCmpMDItemList[i][j].SetItemAvailable(Singleton<TCDataMgr>.Instance.customPDataWList[i][j].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE));
                 arCmpMDItemList[i][j].SetSound(asCommon);
                 arCmpMDItemList[i][j].SetBadge(false);
                 if (buse)
@@ -415,7 +415,7 @@ public class CustomMgr : MonoBehaviour
             cmpMDCItemList[i].cmpCustomMgr = this;
             bool buse = i.Equals(iUsedItemC);
             cmpMDCItemList[i].SetItemInfo(CT.COMP, i, Singleton<TCDataMgr>.Instance.customCDataList[i].Path, buse, buse);
-            cmpMDCItemList[i].SetItemAvailable(Singleton<TCDataMgr>.Instance.customCDataList[i].IHave.Equals(2));
+            cmpMDCItemList[i].SetItemAvailable(Singleton<TCDataMgr>.Instance.customCDataList[i].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE));
             cmpMDCItemList[i].SetSound(asCommon);
             cmpMDCItemList[i].SetBadge(false);
             // Only the list entry whose ID is SET_CHAR.CUSTOMIZE gets a CharacterCIcon, so the
@@ -659,7 +659,7 @@ public class CustomMgr : MonoBehaviour
         switch (iCurrentMenu)
         {
             case 0:
-                bhave = Singleton<TCDataMgr>.Instance.customPDataWList[itype][index].IHave.Equals(2);
+                bhave = Singleton<TCDataMgr>.Instance.customPDataWList[itype][index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 buse = arISelectedItem[itype].Equals(arIUsedItem[itype]);
                 iefctype = Singleton<TCDataMgr>.Instance.customPDataWList[itype][index].EfcType;
                 isubtype = Singleton<TCDataMgr>.Instance.customPDataWList[itype][index].SubType;
@@ -671,7 +671,7 @@ public class CustomMgr : MonoBehaviour
                     iefctype, isubtype, ieffectvalue);
                 break;
             case 1:
-                bhave = Singleton<TCDataMgr>.Instance.customCDataList[index].IHave.Equals(2);
+                bhave = Singleton<TCDataMgr>.Instance.customCDataList[index].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
                 buse = iSelectedItemC.Equals(iUsedItemC);
                 iefctype = Singleton<TCDataMgr>.Instance.customCDataList[index].EfcType;
                 isubtype = Singleton<TCDataMgr>.Instance.customCDataList[index].SubType;
@@ -852,7 +852,7 @@ public class CustomMgr : MonoBehaviour
         //input db
         if (type < 6)
         {
-            Singleton<TCDataMgr>.Instance.customPDataWList[type][index].IHave = 2;
+            Singleton<TCDataMgr>.Instance.customPDataWList[type][index].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
             cmpConnectDBMgr.UpdateCustomPData(Singleton<TCDataMgr>.Instance.customPDataWList[type][index].ID,
                 Singleton<TCDataMgr>.Instance.customPDataWList[type][index].IHave);
             arCmpMDItemList[type][index].SetItemAvailable(true);
@@ -870,7 +870,7 @@ public class CustomMgr : MonoBehaviour
             int iefctype = Singleton<TCDataMgr>.Instance.customPDataWList[type][index].EfcType;
             int isubtype = Singleton<TCDataMgr>.Instance.customPDataWList[type][index].SubType;
             Singleton<TCDataMgr>.Instance.SetModuleBonus(iefctype, isubtype,
-                Singleton<TCDataMgr>.Instance.customPDataWList[type][index].EfcValue, 2);
+                Singleton<TCDataMgr>.Instance.customPDataWList[type][index].EfcValue, (int)TapChefDataFormat.eItemExits.HAVE);
 
             if (bbadge)
             {
@@ -893,7 +893,7 @@ public class CustomMgr : MonoBehaviour
         }
         else if (type.Equals(CT.COMP))
         {
-            Singleton<TCDataMgr>.Instance.customCDataList[index].IHave = 2;
+            Singleton<TCDataMgr>.Instance.customCDataList[index].IHave = (int)TapChefDataFormat.eItemExits.HAVE;
             cmpConnectDBMgr.UpdateCustomCData(Singleton<TCDataMgr>.Instance.customCDataList[index].ID,
                 Singleton<TCDataMgr>.Instance.customCDataList[index].IHave);
             cmpMDCItemList[index].SetItemAvailable(true);
@@ -908,7 +908,7 @@ public class CustomMgr : MonoBehaviour
             int iefctype = Singleton<TCDataMgr>.Instance.customCDataList[index].EfcType;
             int isubtype = Singleton<TCDataMgr>.Instance.customCDataList[index].SubType;
             Singleton<TCDataMgr>.Instance.SetModuleBonus(iefctype, isubtype,
-                Singleton<TCDataMgr>.Instance.customCDataList[index].EfcValue, 2);
+                Singleton<TCDataMgr>.Instance.customCDataList[index].EfcValue, (int)TapChefDataFormat.eItemExits.HAVE);
 
             if (bbadge)
             {
@@ -1261,11 +1261,11 @@ public class CustomMgr : MonoBehaviour
     {
         if (itype.Equals(CT.COMP))
         {
-            return Singleton<TCDataMgr>.Instance.customCDataList[NumToIndex(itype, inum)].IHave.Equals(2);
+            return Singleton<TCDataMgr>.Instance.customCDataList[NumToIndex(itype, inum)].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
         }
         else
         {
-            return Singleton<TCDataMgr>.Instance.customPDataWList[itype][NumToIndex(itype, inum)].IHave.Equals(2);
+            return Singleton<TCDataMgr>.Instance.customPDataWList[itype][NumToIndex(itype, inum)].IHave.Equals((int)TapChefDataFormat.eItemExits.HAVE);
         }
     }
     /// <summary>
