@@ -625,7 +625,7 @@ public class CustomMgr : MonoBehaviour
         arTrfTab[iCurrentModuleType].localPosition = new Vector3(arTrfTab[iCurrentModuleType].localPosition.x, 8f, 0f);
 
         OpenModule();
-        cmpTutoMgr.SetTutoSubStep(8, false);
+        cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Costume, false);
 
         // This re-previews the remembered selection only when the index is inside the list.
         // BtnSelectItem returns early when that same item is already selected.
@@ -769,7 +769,7 @@ public class CustomMgr : MonoBehaviour
         
         // On the character page the part lists have not been checked yet. On the parts page
         // bhaveother is false here, because that loop already ran.
-        if(!iCurrentMenu.Equals(0) && bhaveother)
+        if(!iCurrentMenu.Equals(iIndex0) && bhaveother)
         {
             for (int i = 0; i < newCustomPWList.Count; i++)
             {
@@ -780,7 +780,7 @@ public class CustomMgr : MonoBehaviour
             }
         }
 
-        cmpUIGame.SetMenuBadge(5, false);
+        cmpUIGame.SetMenuBadge((int)GAME_MENU.COSTUME, false);
     }
 
     /// <summary>
@@ -862,7 +862,7 @@ public class CustomMgr : MonoBehaviour
             Singleton<TCDataMgr>.Instance.iCustomCount++;
             Singleton<TCDataMgr>.Instance.iCustomPCount++;
             Singleton<TCDataMgr>.Instance.CheckCard(9);
-            cmpAchieveMgr.ReInitItem(6);
+            cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_Costume);
             AnalyticsMgr.EventGetCustomP(Singleton<TCDataMgr>.Instance.iCustomPCount);
 
             LBACGCMgr.Instance.SaveACScore(2, Singleton<TCDataMgr>.Instance.iCustomCount, 1);
@@ -876,7 +876,7 @@ public class CustomMgr : MonoBehaviour
             {
                 arCmpMDItemList[type][index].SetBadge(true);
                 arGoBadge[type].SetActive(true);
-                cmpUIGame.SetMenuBadge(5, true);
+                cmpUIGame.SetMenuBadge((int)GAME_MENU.COSTUME, true);
 
                 // The list is normally built in Awake. This guard covers a call that arrives
                 // before Awake has run.
@@ -900,7 +900,7 @@ public class CustomMgr : MonoBehaviour
 
             Singleton<TCDataMgr>.Instance.iCustomCount++;
             Singleton<TCDataMgr>.Instance.CheckCard(9);
-            cmpAchieveMgr.ReInitItem(6);
+            cmpAchieveMgr.ReInitItem(AchieveMgr.TYPE_Costume);
             AnalyticsMgr.EventGetCustomC(Singleton<TCDataMgr>.Instance.customCDataList[index].Name);
 
             LBACGCMgr.Instance.SaveACScore(2, Singleton<TCDataMgr>.Instance.iCustomCount, 1);
@@ -913,7 +913,7 @@ public class CustomMgr : MonoBehaviour
             if (bbadge)
             {
                 cmpMDCItemList[index].SetBadge(true);
-                cmpUIGame.SetMenuBadge(5, true);
+                cmpUIGame.SetMenuBadge((int)GAME_MENU.COSTUME, true);
                 if (newCustomCList == null)
                 {
                     newCustomCList = new List<int>();
@@ -926,7 +926,7 @@ public class CustomMgr : MonoBehaviour
 
         if (bpasv)
         {
-            cmpUIGame.OpenPanelCBuy(5);
+            cmpUIGame.OpenPanelCBuy((int)GAME_MENU.COSTUME);
         }
     }
 
@@ -967,7 +967,7 @@ public class CustomMgr : MonoBehaviour
                     break;
                 case 5:
                     TCDataMgr.customizeData.Acc = IndexToNum(iCurrentModuleType, arIUsedItem[iCurrentModuleType]);
-                    cmpTutoMgr.SetTutoSubStep(8, false);
+                    cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Costume, false);
                     break;
                 case 6:
                     TCDataMgr.customizeData.Tools = IndexToNum(iCurrentModuleType, arIUsedItem[iCurrentModuleType]);
@@ -1036,9 +1036,9 @@ public class CustomMgr : MonoBehaviour
             ShowModuleInfo(iCurrentModuleType, index);
 
             // Slot 4 feeds tutorial sub-step 8, the same step that equipping slot 4 drives.
-            if (iCurrentModuleType == 4)
+            if (iCurrentModuleType == CT.ACC)
             {
-                cmpTutoMgr.SetTutoSubStep(8, false);
+                cmpTutoMgr.SetTutoSubStep(TutoMgr.TUTO_Costume, false);
             }
         }
         else if (iCurrentMenu.Equals(iIndex1))
