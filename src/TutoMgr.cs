@@ -309,17 +309,17 @@ public class TutoMgr : MonoBehaviour {
 	public void SetTutoSubStep( int istep, bool btap = false ) {
 
 		if( !bTutoCostume ) {
-			if( cmpUIGame.GetCurPanel()==5 || istep==TUTO_Costume ) {
+			if( cmpUIGame.GetCurPanel()==(int)GAME_MENU.COSTUME || istep==TUTO_Costume ) {
 				ShowTutoCostume();
 				return;
-			}//if( cmpUIGame.GetCurPanel()==5 || istep==TUTO_Costume ) {
+			}//if( cmpUIGame.GetCurPanel()==(int)GAME_MENU.COSTUME || istep==TUTO_Costume ) {
 		}//if( !bTutoCostume ) {
 
 		if( !bTutoCard ) {
-			if( cmpUIGame.GetCurPanel()==8 || istep==TUTO_Card ) {
+			if( cmpUIGame.GetCurPanel()==(int)GAME_MENU.CARD || istep==TUTO_Card ) {
 				ShowTutoCard();
 				return;
-			}//if( cmpUIGame.GetCurPanel()==8 || istep==TUTO_Card ) {
+			}//if( cmpUIGame.GetCurPanel()==(int)GAME_MENU.CARD || istep==TUTO_Card ) {
 		}//if( !bTutoCard ) {
 
 		if( bTutoFinish ) return;
@@ -407,10 +407,10 @@ public class TutoMgr : MonoBehaviour {
 					// Until the chef reaches level 2, the player is pointed at the chef panel
 					// (panel 0).
 					if( TCDataMgr.playData.CharLevel < 2 ) {
-						if( cmpUIGame.GetCurPanel().Equals(0) ) {
+						if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.UPGRADE_TOOL) ) {
 							isubstep = 1;
 							iTutoTap1 = iTutoTap2 = 0;
-						}//if( cmpUIGame.GetCurPanel().Equals(0) ) {
+						}//if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.UPGRADE_TOOL) ) {
 						else {
 							isubstep = 0;
 							iTutoTap1 = iTutoTap2 = 0;
@@ -460,10 +460,10 @@ public class TutoMgr : MonoBehaviour {
 						isubstep = 3;
 						iTutoTap1 = iTutoTap2 = 0;
 					}//else if( TCDataMgr.playData.GameMoney < ...CurPrice ) {
-					else if( cmpUIGame.GetCurPanel().Equals(1) ) {
+					else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.MANAGEMENT) ) {
 						isubstep = 1;
 						iTutoTap1 = iTutoTap2 = 0;
-					}//if( cmpUIGame.GetCurPanel().Equals(1) ) {
+					}//if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.MANAGEMENT) ) {
 					else {
 						isubstep = 0;
 						iTutoTap1 = iTutoTap2 = 0;
@@ -499,7 +499,7 @@ public class TutoMgr : MonoBehaviour {
 					else if( Singleton<TCDataMgr>.Instance.kitchenSelDataList[0].SELECTED>0 && bTutoKitchen ) {
 						isubstep = 7;
 					}//else if( ...SELECTED>0 && bTutoKitchen ) {
-					else if( cmpUIGame.GetCurPanel().Equals(6) ) {
+					else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.KITCHEN) ) {
 						if( cmpKitchenMgr.IsToolMenuOn() ) {
 							isubstep = 2;
 						}//if( cmpKitchenMgr.IsToolMenuOn() ) {
@@ -517,7 +517,7 @@ public class TutoMgr : MonoBehaviour {
 						else {
 							isubstep = 6;
 						}//else
-					}//else if( cmpUIGame.GetCurPanel().Equals(6) ) {
+					}//else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.KITCHEN) ) {
 					else if( cmpUIGame.GetIsPanelFull() ) {
 						isubstep = 6;
 					}//else if( cmpUIGame.GetIsPanelFull() ) {
@@ -552,9 +552,9 @@ public class TutoMgr : MonoBehaviour {
 					if( bTutoRes ) {
 						isubstep = 2;
 					}//if( bTutoRes ) {
-					else if( cmpUIGame.GetCurPanel().Equals(3) ) {
+					else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.RESTAURANT) ) {
 						isubstep = 1;
-					}//else if( cmpUIGame.GetCurPanel().Equals(3) ) {
+					}//else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.RESTAURANT) ) {
 					else {
 						isubstep = 0;
 					}//else {
@@ -565,9 +565,9 @@ public class TutoMgr : MonoBehaviour {
 					if( bTutoPrs ) {
 						isubstep = 2;
 					}//if( bTutoPrs ) {
-					else if( cmpUIGame.GetCurPanel().Equals(3) ) {
+					else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.RESTAURANT) ) {
 						isubstep = 1;
-					}//else if( cmpUIGame.GetCurPanel().Equals(3) ) {
+					}//else if( cmpUIGame.GetCurPanel().Equals((int)GAME_MENU.RESTAURANT) ) {
 					else {
 						isubstep = 0;
 					}//else {
@@ -1130,7 +1130,7 @@ public class TutoMgr : MonoBehaviour {
 
 		// If the player leaves panel 5 before equipping the item, the main tutorial is restored,
 		// and the intro is offered again later.
-		if( cmpUIGame.GetCurPanel() != 5 ) {
+		if( cmpUIGame.GetCurPanel() != (int)GAME_MENU.COSTUME ) {
 			if( bTutoCostume2 ) {
 				bTutoCostume = true;
 				SaveTutoSub();
@@ -1153,7 +1153,7 @@ public class TutoMgr : MonoBehaviour {
 
 				ShowTutoStep();
 			}//else {
-		}//if( cmpUIGame.GetCurPanel() != 5 ) {
+		}//if( cmpUIGame.GetCurPanel() != (int)GAME_MENU.COSTUME ) {
 		else if( cmpCustomMgr.GetCurMenu()==4 ) {
 			// The target item is entry 1 of custom list 4. Equipping it as Acc completes the
 			// intro.
