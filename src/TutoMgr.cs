@@ -269,13 +269,13 @@ public class TutoMgr : MonoBehaviour {
 			bTutoPopup = true;
 		}//else {
 
-		SetTutoStep( 0 );
+		SetTutoStep( TUTO_Start );
 	}//public void BtnCheckTutoStart() {
 
 	public void BtnCheckTutoBoss() {
 		// The exam button re-enters with sub-step id 5, which equals TUTO_Boss. It only takes
 		// effect while the Boss step is current.
-		SetTutoSubStep( 5 );
+		SetTutoSubStep( TUTO_Boss );
 	}//public void BtnCheckTutoBoss() {
 
 	/// <summary>
@@ -1154,10 +1154,10 @@ public class TutoMgr : MonoBehaviour {
 				ShowTutoStep();
 			}//else {
 		}//if( cmpUIGame.GetCurPanel() != (int)GAME_MENU.COSTUME ) {
-		else if( cmpCustomMgr.GetCurMenu()==4 ) {
+		else if( cmpCustomMgr.GetCurMenu()==CT.ACC ) {
 			// The target item is entry 1 of custom list 4. Equipping it as Acc completes the
 			// intro.
-			int icosnum = Singleton<TCDataMgr>.Instance.customPDataWList[4][1].MNum;
+			int icosnum = Singleton<TCDataMgr>.Instance.customPDataWList[CT.ACC][1].MNum;
 			if( TCDataMgr.customizeData.Acc==icosnum ) {
 				bTutoCostume2 = true;
 				tutoPoint.DisablePoint();
@@ -1174,7 +1174,7 @@ public class TutoMgr : MonoBehaviour {
 				tutoPointCostume.SetPoint( arW_V3pos[TUTO_Costume][1], TutoPoint.PointAngle.Normal );
 				ShowTutoPopup( LocalizationText.GetText( "tuto_cost_2" ), eTutoPopPos.Bottom );
 			}//else
-		}//else if( cmpCustomMgr.GetCurMenu()==4 ) {
+		}//else if( cmpCustomMgr.GetCurMenu()==CT.ACC ) {
 		else if( bTutoCostume2 ) {
 			bTutoCostume = true;
 			SaveTutoSub();
