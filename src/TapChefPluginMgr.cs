@@ -132,8 +132,7 @@ public class TapChefPluginMgr : MonoBehaviour
     {
         if (_AndroidpluginObj != null)
         {
-            bool bRet = _AndroidpluginObj.CallStatic<bool>("isServiceAvailable", _AndroidpluginObj, iShareType);
-            return bRet;
+            return _AndroidpluginObj.CallStatic<bool>("isServiceAvailable", _AndroidpluginObj, iShareType);
         }
         return false;
     }
