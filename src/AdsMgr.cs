@@ -122,7 +122,7 @@ public class AdsMgr : MonoBehaviour
         if (!GetAdsAvailable(adstype, zoneid))
         {
             adstype = AD_UnityAds;
-            zoneid = "rewardedVideo";
+            zoneid = UnityAdsManager.PID_Reward;
             if (!GetAdsAvailable(adstype, zoneid))
             {
                 if (CheckAdsCnt())
