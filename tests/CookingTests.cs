@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5: cooking by tapping and levelling the chef, through the scene as the Player builds it.
+/// Cooking by tapping and levelling the chef, through the scene as the Player builds it.
 /// </summary>
 public class CookingTests
 {

@@ -3,7 +3,7 @@ using ScottGarland;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: kitchen tools and costumes, bought with diamonds set in the save beforehand.</summary>
+/// <summary>Kitchen tools and costumes, bought with diamonds set in the save beforehand.</summary>
 public class KitchenCostumeTests
 {
 	[Fact]

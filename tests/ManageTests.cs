@@ -5,7 +5,7 @@ using ScottGarland;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: staff (managers) and their income while away; save and resume.</summary>
+/// <summary>Staff (managers) and their income while away; save and resume.</summary>
 public class ManageTests
 {
 	[Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: cards, achievements, missions and attendance, played through the scene.
+/// Cards, achievements, missions and attendance, played through the scene.
 /// </summary>
 public class ProgressTests
 {

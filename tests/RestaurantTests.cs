@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the new restaurant (prestige and the run started again), the restaurants screen and
+/// The new restaurant (prestige and the run started again), the restaurants screen and
 /// the prestige upgrades, played through the scene.
 /// </summary>
 public class RestaurantTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6: skills and certificate passives, through the scene as the Player builds it.
+/// Skills and certificate passives, through the scene as the Player builds it.
 /// </summary>
 public class SkillTests
 {
