@@ -648,7 +648,7 @@ public class UIGame : MonoBehaviour
 	public void OpenPanelCardInfo(int itype, int ihave, int ibgcolor, string strpath, string strname, string strdesc, string strrewprs, string strcond, string[] ardesc)
 	{
 		spr2dCard.sprite2D = Resources.Load<Sprite>(strpath);
-		goCardLock.SetActive(!ihave.Equals(2));
+		goCardLock.SetActive(!ihave.Equals((int)TapChefDataFormat.eItemExits.HAVE));
 		for (int i = 0; i < arGoCardBG.Length; i++)
 		{
 			arGoCardBG[i].SetActive(i == ibgcolor);
