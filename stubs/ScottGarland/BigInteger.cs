@@ -70,7 +70,7 @@ namespace ScottGarland
 		/// <summary>a / b as a float (for bars and ratios), exact enough for numbers of any size.</summary>
 		public static float DivideToFloat(BigInteger a, BigInteger b)
 		{
-			long shift = Math.Max(0L, Math.Max((long)a.value.GetBitLength(), (long)b.value.GetBitLength()) - 900);
+			long shift = Math.Max(0L, Math.Max(a.value.GetBitLength(), b.value.GetBitLength()) - 900);
 			return (float)((double)(a.value >> (int)shift) / (double)(b.value >> (int)shift));
 		}
 
