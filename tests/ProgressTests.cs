@@ -123,7 +123,7 @@ public class ProgressTests
 		Assert.Contains(string.Format("MissionMgr/lblProgress: {0}/{1}\n", data.CurCond, data.MssCond), screen);
 
 		// A chef-level mission one level away paying 7 diamonds; the last two types were 5 and now 2.
-		data.MssType = 2; data.SubType = 0; data.CurCond = 1; data.MssCond = 2; data.RewType = 1; data.MssReward = 7;
+		data.MssType = (int)MissionMgr.MissionType.CH_LEVEL; data.SubType = 0; data.CurCond = 1; data.MssCond = 2; data.RewType = MissionMgr.REW_DIA; data.MssReward = 7;
 		data.BefType1 = 5;
 		SceneBuilder.Get<MissionMgr>().SetReward();
 		TCDataMgr.playData.GameMoney = 100000;
@@ -231,7 +231,7 @@ public class ProgressTests
 		for (int i = 0; i < 80; i++)
 		{
 			int ibef = new[] { 1, 3, 4, 5 }[i % 4];
-			data.MssType = 2; data.SubType = 0; data.GetRew = 0; data.BefType1 = ibef;
+			data.MssType = (int)MissionMgr.MissionType.CH_LEVEL; data.SubType = 0; data.GetRew = 0; data.BefType1 = ibef;
 			data.CurCond = TCDataMgr.playData.CharLevel;
 			data.MssCond = data.CurCond + 1;
 			Program.Run("click CharMgr BtnLevelUpPressed");
