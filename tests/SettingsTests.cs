@@ -28,8 +28,6 @@ public class SettingsTests
 		Program.Run("wait 0.1");
 	}
 
-	// ---- jobs ----
-
 	[Fact]
 	public void SoundAndNotificationSettingsReachTheGameAndAreKeptAcrossARestart()
 	{
@@ -235,8 +233,6 @@ public class SettingsTests
 		Program.Run("quit");
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}
-
-	// ---- rules ----
 
 	[Fact]
 	public void CancelKeepsTheSavedSettings()

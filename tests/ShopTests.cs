@@ -23,8 +23,6 @@ public class ShopTests
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 	}
 
-	// ---- jobs ----
-
 	[Fact]
 	public void DiamondItemsApplyAndTheBoostRunsOnAfterARestart()
 	{
@@ -208,8 +206,6 @@ public class ShopTests
 		Program.Run("quit");
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}
-
-	// ---- rules ----
 
 	[Fact]
 	public void UnpaidCashItemGivesNothingAndOnlyAPaidOneGivesItsDiamonds()
