@@ -44,10 +44,10 @@ public class KitchenCostumeTests
 
 		Program.Run("click KitchenMgr BtnBuyToolPressed");
 		Assert.Equal(90UL, TCDataMgr.playData.GameDiamond);
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, data.kitchenDataWList[4][1].IHave);
+		Assert.Equal(2, data.kitchenDataWList[4][1].IHave);
 		Assert.True(Singleton<CRewardMgr>.Instance.GetReward(false) > reward);
 		Assert.Equal(1, data.achieveDataList[6].IHave);              // 6 tools: the kitchen achievement is ready
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, data.cardDataList[18].IHave);                // and the card of 6 tools is won
+		Assert.Equal(2, data.cardDataList[18].IHave);                // and the card of 6 tools is won
 		Program.Run("click UIGame BtnCBuyUsePressed");
 		Assert.Equal(1, data.kitchenSelDataList[4].SELECTED);
 
@@ -92,7 +92,7 @@ public class KitchenCostumeTests
 
 		Program.Run("click CustomMgr BtnBuyDiaPressed");
 		Assert.Equal(90UL, TCDataMgr.playData.GameDiamond);
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, data.customPDataWList[0][1].IHave);
+		Assert.Equal(2, data.customPDataWList[0][1].IHave);
 		Assert.True(Singleton<CAbilMgr>.Instance.GetAbil() > abil);
 		Assert.Equal(1, data.achieveDataList[5].IHave);              // 6 styles: the costume achievement is ready
 		Program.Run("click UIGame BtnCBuyUsePressed");
@@ -149,7 +149,7 @@ public class KitchenCostumeTests
 		Assert.True(popups[(int)UIGame.ePopup.ToolConfirm].activeSelf);
 		Assert.Equal(0, data.kitchenDataWList[6][1].IHave);
 		Program.Run("click UIGame BtnToolConfirmPressed");
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, data.kitchenDataWList[6][1].IHave);
+		Assert.Equal(2, data.kitchenDataWList[6][1].IHave);
 		Program.Run("click UIGame BtnCBuyUsePressed");
 		Assert.Equal("Buy a counter first.", SceneBuilder.Get<UIGame>().lblMessage.text);
 		Assert.Equal(0, data.kitchenSelDataList[6].SELECTED);

@@ -67,7 +67,7 @@ public class ManageTests
 		Program.Run("click ManageItem BtnLvUp10Pressed");
 		Assert.Equal(14, data.manageDataList[0].Level);
 		Assert.Equal(new BigInteger(29500 - 630 - 95 * 105), TCDataMgr.playData.GameMoney);
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, data.cardDataList[CardMgr.CardType.C_LEVEL].IHave);
+		Assert.Equal(2, data.cardDataList[CardMgr.CardType.C_LEVEL].IHave);
 		// a staff price discount reprices the rows and leaves the open ×10/×100 group open
 		TCDataMgr.playData.GamePrestige = 100;
 		Program.Run("click PrestigeMgr UpgradePrestigeItem 5");

@@ -40,7 +40,7 @@ public class ProgressTests
 		float abil = Singleton<CAbilMgr>.Instance.GetTotalPercent();
 		Program.Run("tap 1");
 
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, Data.cardDataList[1].IHave);
+		Assert.Equal(2, Data.cardDataList[1].IHave);
 		Assert.Equal((prestige + 5).ToString(), TCDataMgr.playData.GamePrestige.ToString());
 		Assert.Equal(abil * 1.2f, Singleton<CAbilMgr>.Instance.GetTotalPercent(), 3);
 		var item = Find<CardItem>(c => c.itype == CardMgr.Index_Achieve && c.index == 2);
@@ -135,7 +135,7 @@ public class ProgressTests
 		Assert.Equal(1, TCDataMgr.playData.MissionCount);
 		Assert.Equal("3", TCDataMgr.playData.MissionCountMax.ToString());
 		// the card of three missions (index 22)
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, Data.cardDataList[22].IHave);
+		Assert.Equal(2, Data.cardDataList[22].IHave);
 		Assert.Equal(0, data.GetRew);
 		Assert.DoesNotContain(data.MssType, new[] { 2, 5 });
 		Assert.Equal(2, data.BefType1);
@@ -177,7 +177,7 @@ public class ProgressTests
 		Assert.Equal(2, TCDataMgr.playData.AttendGrade);
 		Assert.Equal(2ul, TCDataMgr.playData.ConnectCount);
 		// the attendance card (two days) is given while the game starts
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, Data.cardDataList[eCardCond.ATTENTION].IHave);
+		Assert.Equal(2, Data.cardDataList[eCardCond.ATTENTION].IHave);
 		Assert.True(attend.arAttendItem[0].goCurday.activeSelf);
 		Assert.False(attend.arAttendItem[0].goGetDone.activeSelf);
 

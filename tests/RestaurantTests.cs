@@ -38,7 +38,7 @@ public class RestaurantTests
 		Program.Run(command);
 		BigInteger sum = 0;
 		for (int i = 0; i < owned.Length; i++)
-			if (owned[i] != (int)TapChefDataFormat.eItemExits.HAVE && Data.cardDataList[i].IHave == (int)TapChefDataFormat.eItemExits.HAVE) sum = sum + Data.cardDataList[i].RewPrs;
+			if (owned[i] != 2 && Data.cardDataList[i].IHave == 2) sum = sum + Data.cardDataList[i].RewPrs;
 		return sum;
 	}
 
@@ -80,7 +80,7 @@ public class RestaurantTests
 		// beating the level-200 dish opens it, with its badges
 		Program.Run("tap 10");
 		Assert.True(TCDataMgr.playData.CookLevel > 200);
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, Data.resDataList[2].IHave);
+		Assert.Equal(2, Data.resDataList[2].IHave);
 		Assert.False(items[2].goCover.activeSelf);
 		Assert.True(items[2].goBadge.activeSelf);
 		Assert.True(SceneBuilder.Get<CardMgr>().arTabBadge[CardMgr.Index_City].activeSelf);
@@ -161,7 +161,7 @@ public class RestaurantTests
 	{
 		Program.Start(save);
 		Program.Run("click PrestigeMgr UpgradePrestigeItem 0");
-		var owned = Data.cardDataList.Where(c => c.IHave == (int)TapChefDataFormat.eItemExits.HAVE).Select(c => c.ID).ToArray();
+		var owned = Data.cardDataList.Where(c => c.IHave == 2).Select(c => c.ID).ToArray();
 		int ikitchen = Data.iKitchenCount;
 		float abil = Singleton<CAbilMgr>.Instance.GetTotalPercent();
 		BigInteger before = TCDataMgr.playData.GamePrestige;
@@ -184,7 +184,7 @@ public class RestaurantTests
 		Assert.Equal((before + avail + cards).ToString(), TCDataMgr.playData.GamePrestige.ToString());
 		Assert.Equal(1, Data.prestigeDataList[0].Level);
 		Assert.Equal(abil, Singleton<CAbilMgr>.Instance.GetTotalPercent(), 3);
-		Assert.All(owned, id => Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, Data.cardDataList.First(c => c.ID == id).IHave));
+		Assert.All(owned, id => Assert.Equal(2, Data.cardDataList.First(c => c.ID == id).IHave));
 		Assert.Equal(ikitchen, Data.iKitchenCount);
 		Assert.Equal(0, EngineLoop.ExceptionCount);
 		Program.Run("quit");

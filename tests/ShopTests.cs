@@ -44,7 +44,7 @@ public class ShopTests
 		Assert.Contains("UIGame/lblGameDiamond: 50\n", screen);
 		Assert.Contains("UIGame/lblCookReward: 4.5K\n", screen);
 		Assert.Contains("lblDesc: The cash box holds 3 h\n", screen);
-		Assert.Equal((int)TapChefDataFormat.eItemExits.HAVE, Singleton<TCDataMgr>.Instance.cardDataList[23].IHave);    // the cash-box level card, at once
+		Assert.Equal(2, Singleton<TCDataMgr>.Instance.cardDataList[23].IHave);    // the cash-box level card, at once
 		Assert.Equal(4 * 3600, SceneBuilder.Get<UseTimeMgr>().boostLeftTimeList[UseTimeMgr.BOOST_CREWARD].LeftTime);
 
 		Program.Run("wait 3");
