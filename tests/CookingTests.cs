@@ -138,6 +138,8 @@ public class CookingTests
 			price = Singleton<TCDataMgr>.Instance.CalcOrgCPrice(lv, lv + 1, price);
 		}
 		Assert.Equal(cost.ToStringFormat(), charMgr.lblLvUp10.text);
+		// the drawn mission must not be the chef level's, whose money reward would be paid on the way
+		Singleton<TCDataMgr>.Instance.curMissionData.MssType = (int)MissionMgr.MissionType.C_LEVEL;
 		TCDataMgr.playData.GameMoney = cost;
 		Program.Run("click CharMgr BtnLv10Pressed");
 		Assert.Equal(14, TCDataMgr.playData.CharLevel);
